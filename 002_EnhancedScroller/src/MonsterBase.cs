@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass of Unit.
+/// </summary>
+public class MonsterBase : Unit
+{
+}
