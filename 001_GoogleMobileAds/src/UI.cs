@@ -1,0 +1,109 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+
+/// <summary>
+/// Window manager on the UI root: shows the windows under it by name, and routes key presses to the
+/// window shown last that is still open.
+/// </summary>
+public class UI : MonoBehaviour
+{
+	static UI instance;
+
+	List<UIWindow> shownWindows = new List<UIWindow>();
+
+	public static UI Instance
+	{
+		get
+		{
+			return instance;
+		}
+	}
+
+	void Awake()
+	{
+		instance = this;
+
+		foreach (UIWindow window in GetComponentsInChildren<UIWindow>(true))
+		{
+			window.OnShow += onShowWindow;
+		}
+	}
+
+	void Update()
+	{
+		if (Input.anyKeyDown)
+		{
+			UIWindow top = TopWindow;
+			if (top != null)
+			{
+				foreach (KeyCode keyCode in Enum.GetValues(typeof(KeyCode)))
+				{
+					if (Input.GetKeyDown(keyCode))
+					{
+						top.onKeyDown(keyCode);
+					}
+				}
+			}
+		}
+	}
+
+	void onShowWindow(UIWindow window)
+	{
+		shownWindows.Remove(window);
+		shownWindows.Add(window);
+	}
+
+	/// <summary>
+	/// Sent by a window that has closed.
+	/// </summary>
+	void OnHide(UIWindow window)
+	{
+		shownWindows.Remove(window);
+	}
+
+	/// <summary>
+	/// The window shown last that is still open, or null.
+	/// </summary>
+	public static UIWindow TopWindow
+	{
+		get
+		{
+			for (int i = instance.shownWindows.Count - 1; 0 <= i; i--)
+			{
+				UIWindow window = instance.shownWindows[i];
+				if (window != null && window.gameObject.activeInHierarchy)
+				{
+					return window;
+				}
+			}
+			return null;
+		}
+	}
+
+	/// <summary>
+	/// Shows the window of that name (or hides it when visible is false); an unknown name logs an error
+	/// and gives null.
+	/// </summary>
+	public static UIWindow Show(string name, bool visible)
+	{
+		foreach (UIWindow window in instance.GetComponentsInChildren<UIWindow>(true))
+		{
+			if (window.name == name)
+			{
+				if (visible)
+				{
+					window.show();
+				}
+				else
+				{
+					window.hide();
+				}
+				return window;
+			}
+		}
+
+		Log.Error("No window named " + name);
+		return null;
+	}
+}

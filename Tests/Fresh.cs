@@ -1,0 +1,52 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh start of the player for a test: a new data folder, an empty scene, and the named
+/// classes' static state as a new process has it.</summary>
+static class Fresh
+{
+    static readonly Dictionary<FieldInfo, (object value, bool emptyCollection)> initial = new Dictionary<FieldInfo, (object, bool)>();
+
+    /// <summary>Records every game class's static fields as they start out.</summary>
+    [ModuleInitializer]
+    internal static void Record()
+    {
+        foreach (Type t in typeof(DB).Assembly.GetTypes())
+        {
+            if (t.ContainsGenericParameters) continue;
+            try { RuntimeHelpers.RunClassConstructor(t.TypeHandle); } catch (Exception) { continue; }
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsLiteral || f.IsInitOnly) continue;
+                object v = f.GetValue(null);
+                initial[f] = (v, v is ICollection c && c.Count == 0);
+            }
+        }
+    }
+
+    public static string Start(params Type[] restart)
+    {
+        Engine.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Restart(restart);
+        return Application.persistentDataPath;
+    }
+
+    public static void Restart(params Type[] types)
+    {
+        foreach (KeyValuePair<FieldInfo, (object value, bool emptyCollection)> p in initial)
+        {
+            if (Array.IndexOf(types, p.Key.DeclaringType) < 0) continue;
+            object v = p.Value.emptyCollection ? Activator.CreateInstance(p.Value.value.GetType()) : p.Value.value;
+            p.Key.SetValue(null, v);
+        }
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for 2D Toolkit's UI (tk2d): items pressed and released by touches, the UI manager and its
+// camera, scrollable areas, scrollbars and progress bars. Nothing is drawn.
+using System;
+using UnityEngine;
+
+public class tk2dUITouch
+{
+    public int fingerId;
+    public Vector2 position;
+    public tk2dUITouch(int fingerId, Vector2 position) { this.fingerId = fingerId; this.position = position; }
+}
+
+/// <summary>A pressable item: a release while pressed clicks it, which sends its click method to its target.</summary>
+public class tk2dUIItem : MonoBehaviour
+{
+    public GameObject sendMessageTarget;
+    public string SendMessageOnClickMethodName = "";
+    public bool isPressed;
+    public Camera uiCamera;
+    public Vector2 touchedPosition;
+
+    public event Action OnClick;
+    public event Action<tk2dUIItem> OnClickUIItem;
+
+    public virtual bool Press(tk2dUITouch touch)
+    {
+        isPressed = true;
+        touchedPosition = touch.position;
+        uiCamera = tk2dUIManager.Instance != null ? tk2dUIManager.Instance.UICamera : null;
+        return true;
+    }
+
+    public virtual void UpdateTouch(tk2dUITouch touch) { touchedPosition = touch.position; }
+
+    public virtual void Release()
+    {
+        if (!isPressed) return;
+        isPressed = false;
+        OnClick?.Invoke();
+        OnClickUIItem?.Invoke(this);
+        if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnClickMethodName))
+        {
+            sendMessageTarget.SendMessage(SendMessageOnClickMethodName, this, SendMessageOptions.RequireReceiver);
+        }
+    }
+
+    /// <summary>A press and a release on the spot.</summary>
+    public void SimulateClick()
+    {
+        Press(new tk2dUITouch(0, touchedPosition));
+        Release();
+    }
+}
+
+public class tk2dUIManager : MonoBehaviour
+{
+    static tk2dUIManager instance;
+    public Camera UICamera;
+
+    public static tk2dUIManager Instance
+    {
+        get
+        {
+            if (instance == null) instance = FindObjectOfType<tk2dUIManager>();
+            return instance;
+        }
+    }
+
+    void Awake() { instance = this; }
+
+    public Camera GetUICameraForControl(GameObject go) => UICamera;
+}
+
+/// <summary>Content moves with Value (0 at the start, 1 at the end) along the scroll axis.</summary>
+public class tk2dUIScrollableArea : MonoBehaviour
+{
+    public enum Axes { XAxis, YAxis }
+
+    public GameObject contentContainer;
+    public Axes scrollAxes = Axes.YAxis;
+    [SerializeField] float contentLength;
+    [SerializeField] float visibleAreaLength = 1f;
+    [SerializeField] float percent;
+
+    public event Action<tk2dUIScrollableArea> OnScroll;
+
+    public float ContentLength
+    {
+        get => contentLength;
+        set { contentLength = value; Move(); }
+    }
+
+    public float VisibleAreaLength
+    {
+        get => visibleAreaLength;
+        set { visibleAreaLength = value; Move(); }
+    }
+
+    public float Value
+    {
+        get => percent;
+        set
+        {
+            if (value == percent) return;
+            percent = value;
+            Move();
+            OnScroll?.Invoke(this);
+        }
+    }
+
+    void Move()
+    {
+        if (contentContainer == null) return;
+        float offset = percent * Mathf.Max(0, contentLength - visibleAreaLength);
+        Vector3 p = contentContainer.transform.localPosition;
+        if (scrollAxes == Axes.YAxis) p.y = offset; else p.x = -offset;
+        contentContainer.transform.localPosition = p;
+    }
+}
+
+public class tk2dUIProgressBar : MonoBehaviour
+{
+    [SerializeField] float percent;
+    public float Value { get => percent; set => percent = Mathf.Clamp01(value); }
+}
+
+public class tk2dUIScrollbar : MonoBehaviour
+{
+    public tk2dUIProgressBar highlightProgressBar;
+    public Transform thumbTransform;
+}
