@@ -12,6 +12,15 @@ public static class ObjectPool
 	static GameObject poolRoot;
 
 	/// <summary>
+	/// An active object of the prefab of that name in Resources, under parent; taken from its pool when
+	/// one is free.
+	/// </summary>
+	public static GameObject Obtain(string name, Transform parent = null)
+	{
+		return obtain(name, Resources.Load<GameObject>(name), parent, true);
+	}
+
+	/// <summary>
 	/// A clone of the template under parent, taken from the template's pool when one is free.
 	/// </summary>
 	public static T Clone<T>(T templete, Transform parent, bool active) where T : Component
@@ -66,6 +75,11 @@ public static class ObjectPool
 
 		if (go == null)
 		{
+			if (original == null)
+			{
+				Log.Error("No prefab for " + key);
+				return null;
+			}
 			go = Object.Instantiate(original, parent);
 			go.name = original.name;
 			poolKeys[go] = key;

@@ -194,9 +194,9 @@ public class UIScroll : tk2dUIScrollableArea
 
 		transform.localPosition = itemPosition;
 
-		// count one item
-		if ((scrollAxes == Axes.YAxis && (Column <= curColumn || Column <= 1 || ContentLength == 0 )) ||
-			(scrollAxes == Axes.XAxis && (Row <= curRow || Row <= 1 || ContentLength == 0 )))
+		// count one row, on its first item
+		if ((scrollAxes == Axes.YAxis && (curColumn == 1 || Column <= 1 || ContentLength == 0 )) ||
+			(scrollAxes == Axes.XAxis && (curRow == 1 || Row <= 1 || ContentLength == 0 )))
 		{
 			if (scrollAxes == Axes.YAxis)
 			{

@@ -368,6 +368,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component from) CopyFields(from, pair.Value, map);
             }
+            copy.objName += "(Clone)";
             Transform t = copy.transform;
             if (parent == null)
             {
