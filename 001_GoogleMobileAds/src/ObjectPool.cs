@@ -23,9 +23,17 @@ public static class ObjectPool
 	/// <summary>
 	/// A clone of the template under parent, taken from the template's pool when one is free.
 	/// </summary>
-	public static T Clone<T>(T templete, Transform parent, bool active) where T : Component
+	public static T Clone<T>(T templete, Transform parent, bool active = true) where T : Component
 	{
 		return obtain("#" + templete.GetInstanceID(), templete.gameObject, parent, active).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// The asset of that name in Resources.
+	/// </summary>
+	public static T GetResource<T>(string name) where T : Object
+	{
+		return Resources.Load<T>(name);
 	}
 
 	/// <summary>

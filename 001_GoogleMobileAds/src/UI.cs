@@ -85,7 +85,7 @@ public class UI : MonoBehaviour
 	/// Shows the window of that name (or hides it when visible is false); an unknown name logs an error
 	/// and gives null.
 	/// </summary>
-	public static UIWindow Show(string name, bool visible)
+	public static UIWindow Show(string name, bool visible = true)
 	{
 		foreach (UIWindow window in instance.GetComponentsInChildren<UIWindow>(true))
 		{
@@ -105,5 +105,36 @@ public class UI : MonoBehaviour
 
 		Log.Error("No window named " + name);
 		return null;
+	}
+
+	/// <summary>
+	/// The UI piece of type T under the UI root, shown or not.
+	/// </summary>
+	public static T Find<T>() where T : Component
+	{
+		return instance.GetComponentInChildren<T>(true);
+	}
+
+	public static T Show<T>() where T : UIWindow
+	{
+		T window = Find<T>();
+		window.show();
+		return window;
+	}
+
+	/// <summary>
+	/// Shows a message on screen.
+	/// </summary>
+	public static UIHudToast Toast(string message)
+	{
+		throw new System.NotImplementedException();
+	}
+
+	/// <summary>
+	/// Shows a message over the game.
+	/// </summary>
+	public static UIHudToast HudToast(string message)
+	{
+		throw new System.NotImplementedException();
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TMPro;
 
 /// <summary>
 /// A group of UI renderers handled as one: its bounds cover every enabled renderer under it.
@@ -8,6 +9,8 @@ public class UIGroup : MonoBehaviour
 	Renderer[] renderers;
 
 	Bounds bounds;
+
+	float alpha = 1;
 
 	protected virtual void Awake()
 	{
@@ -46,6 +49,44 @@ public class UIGroup : MonoBehaviour
 				{
 					bounds = r.bounds;
 					found = true;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Transparency of every sprite and text under the group.
+	/// </summary>
+	public float Alpha
+	{
+		get
+		{
+			return alpha;
+		}
+		set
+		{
+			alpha = value;
+			if (renderers == null)
+			{
+				findRenderers();
+			}
+			foreach (Renderer r in renderers)
+			{
+				if (r == null)
+				{
+					continue;
+				}
+				tk2dBaseSprite sprite = r.GetComponent<tk2dBaseSprite>();
+				if (sprite != null)
+				{
+					Color c = sprite.color;
+					c.a = value;
+					sprite.color = c;
+				}
+				TMP_Text text = r.GetComponent<TMP_Text>();
+				if (text != null)
+				{
+					text.alpha = value;
 				}
 			}
 		}

@@ -13,7 +13,7 @@ public class UIItemSprite : UIGroup
     public TextMeshPro itemLevel;
     public tk2dSprite shadowSprite;
 
-    public virtual void set(Item.Code code, int level)
+    public virtual void set(Item.Code code, int level = 0)
     {
         Item.Data item = code.GetData();
 

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): tweens advanced by the engine's frames, with ids, eases, loops,
-// delays and completion callbacks.
+// delays, pausing and completion callbacks.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,18 +9,24 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, OutExpo, InOutBack }
+    public enum LoopType { Restart, Yoyo }
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
 
     public class Tween
     {
         internal object id;
         internal float duration, elapsed, delay;
+        internal int loops = 1;
+        internal LoopType loopType;
         internal Ease ease = Ease.OutQuad;
         internal Action start;
         internal Action<float> apply;
         internal TweenCallback onComplete;
-        internal bool started, killed;
+        internal bool started, killed, paused;
 
-        public bool IsPlaying() => !killed;
+        public bool IsPlaying() => !killed && !paused;
 
         public void Kill(bool complete = false)
         {
@@ -32,24 +38,28 @@ namespace DG.Tweening
         void Finish()
         {
             if (!started) { started = true; start?.Invoke(); }
-            apply(1f);
+            apply(loopType == LoopType.Yoyo && loops > 0 && loops % 2 == 0 ? 0f : 1f);
             killed = true;
             onComplete?.Invoke();
         }
 
         internal void Advance(float dt)
         {
-            if (killed) return;
+            if (killed || paused) return;
             if (delay > 0)
             {
                 delay -= dt;
                 if (delay > 0) return;
                 dt = -delay;
+                delay = 0;
             }
             if (!started) { started = true; start?.Invoke(); }
             elapsed += dt;
-            if (elapsed >= duration) Finish();
-            else apply(Eases.Evaluate(ease, elapsed / duration));
+            if (loops > 0 && elapsed >= duration * loops) { Finish(); return; }
+            if (duration <= 0) { apply(1f); return; }
+            int cycle = (int)(elapsed / duration);
+            float t = Eases.Evaluate(ease, elapsed / duration - cycle);
+            apply(loopType == LoopType.Yoyo && cycle % 2 == 1 ? 1f - t : t);
         }
     }
 
@@ -77,22 +87,114 @@ namespace DG.Tweening
             foreach (Tween t in tweens.ToArray()) t.Advance(dt);
             tweens.RemoveAll(t => t.killed);
         }
+
+        /// <summary>Tweens a value from startValue to endValue, handing each step to setter.</summary>
+        public static Tweener To(Action<float> setter, float startValue, float endValue, float duration)
+        {
+            return Add(duration, null, p => setter(startValue + (endValue - startValue) * p));
+        }
+
+        static IEnumerable<Tween> WithId(object id) => tweens.FindAll(t => !t.killed && Equals(t.id, id));
+
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            int n = 0;
+            foreach (Tween t in WithId(targetOrId)) { t.Kill(complete); n++; }
+            return n;
+        }
+
+        public static int Pause(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in WithId(targetOrId)) { t.paused = true; n++; }
+            return n;
+        }
+
+        public static int Play(object targetOrId)
+        {
+            int n = 0;
+            foreach (Tween t in WithId(targetOrId)) { t.paused = false; n++; }
+            return n;
+        }
+
+        public static bool IsTweening(object targetOrId)
+        {
+            foreach (Tween t in WithId(targetOrId)) if (t.IsPlaying()) return true;
+            return false;
+        }
+    }
+
+    public static class DOVirtual
+    {
+        public static Tween DelayedCall(float delay, TweenCallback callback, bool ignoreTimeScale = true)
+        {
+            Tweener t = DOTween.Add(delay, null, p => { });
+            t.onComplete = callback;
+            return t;
+        }
     }
 
     public static class TweenSettingsExtensions
     {
         public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
+        public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
+        {
+            t.loops = loops;
+            t.loopType = loopType;
+            return t;
+        }
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
+        static Tweener Vector(Transform target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end)
         {
             Vector3 from = Vector3.zero;
-            return DOTween.Add(duration, () => from = target.localScale, p =>
+            return DOTween.Add(duration, () => from = get(), p =>
             {
-                if (target != null) target.localScale = from + (endValue - from) * p;
+                if (target != null) set(from + (end - from) * p);
+            });
+        }
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
+            Vector(target, duration, () => target.localScale, v => target.localScale = v, endValue);
+
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration) =>
+            Vector(target, duration, () => target.localPosition, v => target.localPosition = v, endValue);
+
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration) =>
+            Vector(target, duration, () => target.localPosition, v => target.localPosition = v,
+                new Vector3(endValue, target.localPosition.y, target.localPosition.z));
+
+        public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
+            Vector(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue);
+
+        /// <summary>Turns the euler angles straight from the current ones to endValue.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
+            Vector(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue);
+
+        /// <summary>Moves through the waypoints from the current position along a Catmull-Rom curve.</summary>
+        public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
+            PathMode pathMode = PathMode.Full3D, int resolution = 10)
+        {
+            List<Vector3> points = new List<Vector3>();
+            return DOTween.Add(duration, () =>
+            {
+                points.Add(target.position);
+                points.AddRange(path);
+            }, p =>
+            {
+                if (target == null) return;
+                int n = points.Count - 1;
+                float f = p * n;
+                int i = Math.Min((int)f, n - 1);
+                float u = f - i;
+                Vector3 p0 = points[Math.Max(i - 1, 0)], p1 = points[i], p2 = points[i + 1], p3 = points[Math.Min(i + 2, n)];
+                target.position = pathType == PathType.Linear ? Vector3.Lerp(p1, p2, u)
+                    : 0.5f * (2 * p1 + (p2 - p0) * u + (2 * p0 - 5 * p1 + 4 * p2 - p3) * (u * u) + (3 * p1 - p0 - 3 * p2 + p3) * (u * u * u));
             });
         }
     }
@@ -120,4 +222,8 @@ namespace DG.Tweening
             }
         }
     }
+}
+
+namespace DG.Tweening.Core
+{
 }

@@ -8,9 +8,27 @@ namespace DarkTonic.MasterAudio
     public class SoundGroupVariation
     {
         public readonly string name;
-        public readonly float volume;
+        public float volume;
+        bool playing = true;
 
         internal SoundGroupVariation(string name, float volume) { this.name = name; this.volume = volume; }
+
+        public bool IsPlaying => playing;
+
+        public void Stop(bool stopEndDetection = false)
+        {
+            if (playing) Debug.Log("[audio] stop " + name);
+            playing = false;
+        }
+
+        public void FadeOutNow() { FadeToVolume(0, 0); }
+
+        /// <summary>A fade to 0 ends the sound.</summary>
+        public void FadeToVolume(float newVolume, float fadeTime)
+        {
+            volume = newVolume;
+            if (newVolume <= 0) Stop();
+        }
     }
 
     public class PlaySoundResult

@@ -214,6 +214,9 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) => go.GetComponentInParent(type);
 
         public Renderer renderer => go.renderer;
+        public Collider collider => go.GetComponent<Collider>();
+        public Collider2D collider2D => go.GetComponent<Collider2D>();
+        public Rigidbody2D rigidbody2D => go.GetComponent<Rigidbody2D>();
 
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
         public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }

@@ -43,10 +43,33 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
     }
 
+    /// <summary>An orthographic camera looking along +z, unrotated; the screen is Screen.width x height.</summary>
     public class Camera : Behaviour
     {
         public bool orthographic = true;
         public float orthographicSize = 5f;
+
+        /// <summary>The first enabled camera tagged MainCamera.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in Engine.Live())
+                {
+                    if (go.activeInHierarchy && go.tag == "MainCamera" && go.GetComponent<Camera>() is Camera c && c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 p)
+        {
+            float unit = orthographicSize * 2f / Screen.height;
+            Vector3 c = transform.position;
+            return new Vector3(c.x + (p.x - Screen.width / 2f) * unit, c.y + (p.y - Screen.height / 2f) * unit, c.z + p.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(ScreenToWorldPoint(new Vector3(p.x, p.y, 0)), new Vector3(0, 0, 1));
     }
 
     /// <summary>Plays for its duration (or until stopped when looping); no particles are drawn.</summary>

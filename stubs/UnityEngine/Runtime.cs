@@ -68,8 +68,29 @@ namespace UnityEngine
         public static int height = 720;
     }
 
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+    public struct Touch
+    {
+        public int fingerId;
+        public Vector2 position;
+        public TouchPhase phase;
+    }
+
     public static class Input
     {
+        static readonly List<Touch> touches = new List<Touch>(), queuedTouches = new List<Touch>();
+
+        /// <summary>For the host: a finger's touch in the next frame. A finger that began or moved stays on
+        /// the screen as Stationary until it ends.</summary>
+        public static void SetTouch(int fingerId, Vector2 position, TouchPhase phase)
+        {
+            queuedTouches.Add(new Touch { fingerId = fingerId, position = position, phase = phase });
+        }
+
+        public static int touchCount => touches.Count;
+        public static Touch GetTouch(int index) => touches[index];
+
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), queued = new HashSet<KeyCode>();
 
         /// <summary>For the host: the key goes down in the next frame and up in the one after.</summary>
@@ -82,6 +103,14 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
+            touches.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            for (int i = 0; i < touches.Count; i++) touches[i] = new Touch { fingerId = touches[i].fingerId, position = touches[i].position, phase = TouchPhase.Stationary };
+            foreach (Touch t in queuedTouches)
+            {
+                touches.RemoveAll(x => x.fingerId == t.fingerId);
+                touches.Add(t);
+            }
+            queuedTouches.Clear();
             up.Clear();
             up.UnionWith(down);
             down.Clear();
@@ -89,7 +118,7 @@ namespace UnityEngine
             queued.Clear();
         }
 
-        internal static void Reset() { down.Clear(); up.Clear(); queued.Clear(); }
+        internal static void Reset() { down.Clear(); up.Clear(); queued.Clear(); touches.Clear(); queuedTouches.Clear(); }
     }
 
     /// <summary>Preferences kept in memory and written to a file in Application.persistentDataPath.</summary>

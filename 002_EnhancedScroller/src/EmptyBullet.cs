@@ -1,0 +1,6 @@
+/// <summary>
+/// A spent shell thrown from a gun.
+/// </summary>
+public class EmptyBullet : Effect
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// An item dropped on the field.
+/// </summary>
+public class FieldItem : FieldItemBase
+{
+    public Item.Code Code;
+}

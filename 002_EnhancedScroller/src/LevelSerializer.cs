@@ -1,0 +1,6 @@
+/// <summary>
+/// The protobuf type model for the player's level scores.
+/// </summary>
+public class LevelSerializer : Serializer
+{
+}

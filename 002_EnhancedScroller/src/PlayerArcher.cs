@@ -1,0 +1,6 @@
+/// <summary>
+/// Archer hero.
+/// </summary>
+public class PlayerArcher : PlayerBase
+{
+}

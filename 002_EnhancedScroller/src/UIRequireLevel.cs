@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the buttons for a level.
+/// </summary>
+public class UIRequireLevel : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// The upgrade button of the item detail window.
+/// </summary>
+public class UIUpgradeButton : MonoBehaviour
+{
+}
