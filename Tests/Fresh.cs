@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -13,7 +12,7 @@ using Xunit;
 /// classes' static state as a new process has it.</summary>
 static class Fresh
 {
-    static readonly Dictionary<FieldInfo, (object value, bool emptyCollection)> initial = new Dictionary<FieldInfo, (object, bool)>();
+    static readonly Dictionary<FieldInfo, (object value, bool renew)> initial = new Dictionary<FieldInfo, (object, bool)>();
 
     /// <summary>Records every game class's static fields as they start out.</summary>
     [ModuleInitializer]
@@ -27,7 +26,10 @@ static class Fresh
             {
                 if (f.IsLiteral || f.IsInitOnly) continue;
                 object v = f.GetValue(null);
-                initial[f] = (v, v is ICollection c && c.Count == 0);
+                // An object made by the initialiser is made anew; values, texts and arrays are kept.
+                bool renew = v != null && !(v is string) && !(v is Array) && !(v is Delegate) && !(v is UnityEngine.Object)
+                    && !v.GetType().IsValueType && v.GetType().GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null;
+                initial[f] = (v, renew);
             }
         }
     }
@@ -42,10 +44,10 @@ static class Fresh
 
     public static void Restart(params Type[] types)
     {
-        foreach (KeyValuePair<FieldInfo, (object value, bool emptyCollection)> p in initial)
+        foreach (KeyValuePair<FieldInfo, (object value, bool renew)> p in initial)
         {
             if (Array.IndexOf(types, p.Key.DeclaringType) < 0) continue;
-            object v = p.Value.emptyCollection ? Activator.CreateInstance(p.Value.value.GetType()) : p.Value.value;
+            object v = p.Value.renew ? Activator.CreateInstance(p.Value.value.GetType(), true) : p.Value.value;
             p.Key.SetValue(null, v);
         }
     }

@@ -7,10 +7,12 @@ public class LocalizeTests
     public void Terms_come_in_the_device_language_with_English_as_the_fallback()
     {
         Fresh.Start(typeof(Localize));
+        Assert.Equal("Pause", T.UI.Pause);
+        Assert.Equal("", Localize.Get("Hello"));
         Application.systemLanguage = SystemLanguage.Korean;
         try
         {
-            Assert.Equal("", Localize.Get("Hello"));
+            Localize.Clear();
             Localize.AddLanguage("Korean");
             Localize.AddLanguage("English");
             Localize.AddTerm(0, "Hello", "Hello");

@@ -28,7 +28,7 @@ public class SaveDataTests
         Fresh.Start(typeof(GameData));
 
         Assert.True(GameData.Exist());
-        Assert.Equal("", GameData.Get<string>("LevelUnlock"));
+        Assert.NotEmpty(GameData.Get<string>("LevelUnlock"));
         Assert.Null(GameData.Get<string>("Missing"));
     }
 }

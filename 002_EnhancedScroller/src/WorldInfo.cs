@@ -438,7 +438,7 @@ public static class WorldInfo
                             // The same item dropped by several monsters is kept once, at its
                             // highest chance; an item Code of None marks an entry that is not yet
                             // in the list.
-                            var sameItem = dropItems.Find((x) => x.Code == monItem[k].Code);
+                            var sameItem = dropItems.Find((x) => x.Code == monItem[k].Code) ?? new Item.DropChance();
                             sameItem.Chance = Mathf.Max(sameItem.Chance, monItem[k].Chance);
 
                             if (sameItem.Code == Item.Code.None)
