@@ -15,7 +15,7 @@ sealed class Served : IDisposable
 
     public Served(string idsJson, bool stopped = false)
     {
-        string folder = Fresh.Start(typeof(ADManager), typeof(WebLog));
+        string folder = Fresh.Game();
         Directory.CreateDirectory(folder);
         File.WriteAllText(Path.Combine(folder, "ids.json"), idsJson);
         server = new Server(Path.Combine(folder, "ids.json"), Path.Combine(folder, "weblog.txt"));

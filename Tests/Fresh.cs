@@ -42,6 +42,19 @@ static class Fresh
         return Application.persistentDataPath;
     }
 
+    /// <summary>A fresh start of the whole game: every class's static state as a new process has it
+    /// (the engine's own state is Engine.Reset's).</summary>
+    public static string Game()
+    {
+        List<Type> own = new List<Type>();
+        foreach (FieldInfo f in initial.Keys)
+        {
+            string ns = f.DeclaringType.Namespace ?? "";
+            if (!ns.StartsWith("UnityEngine") && !ns.StartsWith("DG")) own.Add(f.DeclaringType);
+        }
+        return Start(own.ToArray());
+    }
+
     public static void Restart(params Type[] types)
     {
         foreach (KeyValuePair<FieldInfo, (object value, bool renew)> p in initial)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 /// <summary>
 /// The level being played: its map, the hero, pausing and the end of the level.
@@ -8,34 +9,65 @@ public static class GameMap
     public static MapBase Current;
     public static PlayerBase Player;
 
+    static bool pause;
+    static string levelName;
+    static List<KeyValuePair<Action, Action>> pauseListeners = new List<KeyValuePair<Action, Action>>();
+
+    /// <summary>
+    /// Pausing tells every registered listener, and so does resuming.
+    /// </summary>
     public static bool Pause
     {
-        get { throw new System.NotImplementedException(); }
-        set { throw new System.NotImplementedException(); }
+        get
+        {
+            return pause;
+        }
+        set
+        {
+            if (pause == value)
+            {
+                return;
+            }
+            pause = value;
+            foreach (KeyValuePair<Action, Action> listener in pauseListeners.ToArray())
+            {
+                if (value)
+                {
+                    listener.Key();
+                }
+                else
+                {
+                    listener.Value();
+                }
+            }
+        }
     }
 
+    /// <summary>
+    /// True while a level is being played.
+    /// </summary>
     public static bool IsPlaying
     {
-        get { throw new System.NotImplementedException(); }
+        get { return levelName != null; }
     }
 
     public static string LevelName
     {
-        get { throw new System.NotImplementedException(); }
+        get { return levelName; }
     }
 
     public static void RegistPauseListener(Action onPause, Action onResume)
     {
-        throw new System.NotImplementedException();
+        pauseListeners.Add(new KeyValuePair<Action, Action>(onPause, onResume));
     }
 
     public static void OnDeadUnit(Unit unit)
     {
-        throw new System.NotImplementedException();
+        throw new NotImplementedException();
     }
 
     public static void Clear()
     {
-        throw new System.NotImplementedException();
+        throw new NotImplementedException();
     }
 }

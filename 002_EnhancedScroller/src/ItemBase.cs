@@ -34,23 +34,37 @@ public class ItemBase : MonoBehaviour, IPoolItem
         }
     }
 
+    /// <summary>
+    /// The item's code; linkData sets it from the slot, and a weapon may set it itself (Shuriken
+    /// sets the kind it throws).
+    /// </summary>
     public Item.Code code;
     public SlotData data;
 
+    Unit owner;
+    readonly CachedItemOption itemOptions = new CachedItemOption();
+
     public Item.Code Code
     {
-        get { throw new System.NotImplementedException(); }
+        get { return code; }
     }
 
+    /// <summary>
+    /// The unit holding the item; set by whoever equips it and dropped when the item goes back to
+    /// the pool.
+    /// </summary>
     public Unit Owner
     {
-        get { throw new System.NotImplementedException(); }
-        set { throw new System.NotImplementedException(); }
+        get { return owner; }
+        set { owner = value; }
     }
 
+    /// <summary>
+    /// The owner as a hero; null when the owner is not one.
+    /// </summary>
     public PlayerBase Player
     {
-        get { throw new System.NotImplementedException(); }
+        get { return owner as PlayerBase; }
     }
 
     /// <summary>
@@ -58,41 +72,62 @@ public class ItemBase : MonoBehaviour, IPoolItem
     /// </summary>
     public CachedItemOption options
     {
-        get { throw new System.NotImplementedException(); }
+        get { return itemOptions; }
     }
 
+    /// <summary>
+    /// Nothing to look up for a bare item; weapons find their parts here and call this first.
+    /// </summary>
     protected virtual void Awake()
     {
-        throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// A bare item does nothing each frame; weapons that count time here call this first.
+    /// </summary>
     protected virtual void Update()
     {
-        throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// A reused item needs nothing of its own before it is equipped again: its owner and data are
+    /// set by whoever equips it, after it is taken from the pool.
+    /// </summary>
     public virtual void AwakePoolItem()
     {
-        throw new System.NotImplementedException();
     }
 
+    /// <summary>
+    /// An item back in the pool belongs to no one.
+    /// </summary>
     public virtual void OnReleasePoolItem()
     {
-        throw new System.NotImplementedException();
+        owner = null;
     }
 
+    /// <summary>
+    /// Links the item to its saved slot: its code and its options at the slot's level.
+    /// </summary>
     public void linkData(ItemSlot data)
     {
-        throw new System.NotImplementedException();
+        this.data = new SlotData(data);
+        code = this.data.Code;
+        itemOptions.setItem(code, this.data.Level);
     }
 
+    /// <summary>
+    /// Whether the catalogue gives the item that option.
+    /// </summary>
     public bool HasOption(Option option)
     {
-        throw new System.NotImplementedException();
+        return Item.GetData(Code).HasOption(option);
     }
 
+    /// <summary>
+    /// The option's catalogue value at the item's level; 0 for an option the item doesn't have.
+    /// </summary>
     public float GetOptionValue(Option option)
     {
-        throw new System.NotImplementedException();
+        return Item.GetData(Code)[data.Level, option];
     }
 }

@@ -5,8 +5,11 @@ using UnityEngine;
 /// </summary>
 public class UISkinedPlayer : MonoBehaviour
 {
+    public PlayerSkin skin;
+
     public void setCharacterIndex(CharacterData data)
     {
-        throw new System.NotImplementedException();
+        skin.Species = (Unit.Species)data.Species;
+        skin.Class = (Unit.Class)data.Class;
     }
 }

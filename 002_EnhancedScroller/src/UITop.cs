@@ -1,16 +1,24 @@
+using UnityEngine;
+
 /// <summary>
 /// The top bar during a level: weapon swap, reload and the level-complete button.
 /// </summary>
 public class UITop : UIBase
 {
+    public GameObject completeButton;
+
+    /// <summary>
+    /// Back to how a level starts: hidden, with no complete button.
+    /// </summary>
     public void reset()
     {
-        throw new System.NotImplementedException();
+        hideCompleteButton();
+        gameObject.SetActive(false);
     }
 
     public void hideCompleteButton()
     {
-        throw new System.NotImplementedException();
+        completeButton.SetActive(false);
     }
 
     public void onClickSwap(tk2dUIItem item)

@@ -49,7 +49,9 @@ namespace Spine
     {
         public SkeletonData Data;
         public float A = 1;
+        public string Skin { get; private set; }
         public Skeleton(SkeletonData data) { Data = data; }
+        public void SetSkin(string skinName) { Skin = skinName; }
         public void SetToSetupPose() { }
         public void UpdateCache() { }
         public void UpdateWorldTransform() { }

@@ -25,6 +25,7 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args)
         {
             Calls.Add(new KeyValuePair<string, object[]>(methodName, args));
+            Debug.Log("[java] " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
         }
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for 2D Toolkit's UI (tk2d): items pressed and released by touches, the UI manager and its
 // camera, scrollable areas, scrollbars and progress bars. Nothing is drawn.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class tk2dUITouch
@@ -52,10 +53,14 @@ public class tk2dUIItem : MonoBehaviour
     }
 }
 
+/// <summary>Turns the touches into presses, updates and releases of the UI items under them, as seen by
+/// the UI camera; a release over the pressed item clicks it.</summary>
 public class tk2dUIManager : MonoBehaviour
 {
     static tk2dUIManager instance;
     public Camera UICamera;
+    public int raycastLayerMask = ~0;
+    readonly Dictionary<int, tk2dUIItem> pressed = new Dictionary<int, tk2dUIItem>();
 
     public static tk2dUIManager Instance
     {
@@ -69,6 +74,42 @@ public class tk2dUIManager : MonoBehaviour
     void Awake() { instance = this; }
 
     public Camera GetUICameraForControl(GameObject go) => UICamera;
+
+    tk2dUIItem ItemAt(Vector2 screen)
+    {
+        RaycastHit hit;
+        if (UICamera == null || !Physics.Raycast(UICamera.ScreenPointToRay(screen), out hit, float.PositiveInfinity, raycastLayerMask)) return null;
+        return hit.collider.GetComponent<tk2dUIItem>();
+    }
+
+    void Update()
+    {
+        for (int i = 0; i < Input.touchCount; i++)
+        {
+            Touch t = Input.GetTouch(i);
+            tk2dUITouch touch = new tk2dUITouch(t.fingerId, t.position);
+            pressed.TryGetValue(t.fingerId, out tk2dUIItem item);
+            if (t.phase == TouchPhase.Began)
+            {
+                tk2dUIItem under = ItemAt(t.position);
+                if (under != null && under.Press(touch)) pressed[t.fingerId] = under;
+            }
+            else if (item == null)
+            {
+                continue;
+            }
+            else if (t.phase == TouchPhase.Moved || t.phase == TouchPhase.Stationary)
+            {
+                item.UpdateTouch(touch);
+            }
+            else
+            {
+                pressed.Remove(t.fingerId);
+                if (t.phase == TouchPhase.Ended && ItemAt(t.position) == item) item.Release();
+                else item.isPressed = false;
+            }
+        }
+    }
 }
 
 /// <summary>Content moves with Value (0 at the start, 1 at the end) along the scroll axis.</summary>

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gunner hero.
+/// </summary>
+public class PlayerGunner : PlayerBase
+{
+}

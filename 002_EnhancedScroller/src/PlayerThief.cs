@@ -1,0 +1,6 @@
+/// <summary>
+/// Thief hero.
+/// </summary>
+public class PlayerThief : PlayerBase
+{
+}

@@ -1,0 +1,250 @@
+// The host example's scene, built in code as Unity would load it: cameras, the UI root with the windows
+// the jobs open, the prefabs ObjectPool obtains (blank art), and the game's start component.
+using System;
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+
+public static class GameScene
+{
+    static GameObject ui;
+
+    /// <summary>Builds the whole scene; it wakes when done, and the start component runs on the first frame.</summary>
+    public static void Build()
+    {
+        GameObject cameras = Node("Cameras", null);
+        Node("Main Camera", cameras, typeof(Camera)).tag = "MainCamera";
+        Camera uiCamera = Node("UI Camera", cameras, typeof(Camera)).GetComponent<Camera>();
+        uiCamera.orthographicSize = 3.6f;
+        uiCamera.transform.position = new Vector3(0, 0, -10);
+        cameras.AddComponent<tk2dUIManager>().UICamera = uiCamera;
+
+        ui = Node("UI", null);
+        ui.AddComponent<UI>();
+        BuildMain();
+        BuildCreateCharacter();
+        BuildCharacterRemove();
+        Node("Top", ui, typeof(UITop)).GetComponent<UITop>().completeButton = Node("Complete", ui);
+        BuildJoystick();
+
+        BuildPrefabs();
+        cameras.SetActive(true);
+        ui.SetActive(true);
+        Node("GameStart", null, typeof(GameStart)).SetActive(true);
+    }
+
+    #region UI
+    static void BuildMain()
+    {
+        UIMain main = Window<UIMain>("Main");
+        GameObject go = main.gameObject;
+        main.plain = Node("Plain", go);
+        main.main = Node("MainGroup", go, typeof(UIGroup)).GetComponent<UIGroup>();
+        main.room = Node("RoomGroup", go, typeof(UIGroup)).GetComponent<UIGroup>();
+        Button("Dungeon", main.main.gameObject, go, "onClickDungeon", 3, -3);
+
+        GameObject slots = Node("Slots", main.main.gameObject);
+        slots.AddComponent<UICharacterSlots>();
+        UICharacterSlots list = main.characterSlots = slots.GetComponent<UICharacterSlots>();
+        tk2dUIScrollableArea area = slots.GetComponent<tk2dUIScrollableArea>();
+        area.VisibleAreaLength = 4;
+        area.contentContainer = Node("Content", slots);
+        GameObject slot = Node("Slot", area.contentContainer);
+        Box(slot, 4, 0.8f);
+        list.templete = slot.AddComponent<UIScrollItem>();
+        Target(slot.AddComponent<tk2dUIItem>(), slot, "onClick");
+        Text("Text", slot, "");
+        Button("Remove", slot, go, "onClickRemoveCharacter", 1.5f, 0);
+        list.pooling = true;
+
+        GameObject player = Node("RoomPlayer", main.room.gameObject, typeof(PlayerSkin));
+        Skeleton(player, "Hero");
+        main.skinedRoomPlayer = Node("Skin", main.room.gameObject, typeof(UISkinedPlayer)).GetComponent<UISkinedPlayer>();
+        main.skinedRoomPlayer.skin = player.GetComponent<PlayerSkin>();
+    }
+
+    static void BuildCreateCharacter()
+    {
+        UICreateCharacter create = Window<UICreateCharacter>("CreateCharacter");
+        create.board = Node("Board", create.gameObject, typeof(tk2dSlicedSprite)).GetComponent<tk2dSlicedSprite>();
+        GameObject grid = Node("Grid", create.gameObject, typeof(UIGrid));
+        create.grid = grid.GetComponent<UIGrid>();
+        create.list = grid.AddComponent<UISpeciesList>();
+        create.list.speciesButtons = Buttons(grid, "onClickSpecies", "Human", "Elf", "Orc");
+        create.list.classButtons = Buttons(grid, "onClickClass", "Gunner", "Wizard", "Archer", "Thief", "Warrior");
+    }
+
+    static void BuildCharacterRemove()
+    {
+        UICharacterRemove remove = Window<UICharacterRemove>("CharacterRemove");
+        Button("OK", remove.gameObject, remove.gameObject, "onClickOK", -1, -1);
+        Button("Cancel", remove.gameObject, remove.gameObject, "onClickCancel", 1, -1);
+    }
+
+    static void BuildJoystick()
+    {
+        UIJoystick joystick = Node("Joystick", ui, typeof(UIJoystick)).GetComponent<UIJoystick>();
+        GameObject go = joystick.gameObject;
+        joystick.TypeA = Node("A", go);
+        joystick.TypeB = Node("B", go);
+        joystick.reloadButton = Node("Reload", go);
+        GameObject circle = Node("Circle", joystick.TypeA, typeof(JoystickCircle));
+        joystick.circle = circle.GetComponent<JoystickCircle>();
+        joystick.circle.background = Node("Background", circle, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+        joystick.circle.joystick = Node("Knob", circle, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+    }
+    #endregion
+
+    #region Prefabs
+    static void BuildPrefabs()
+    {
+        Hero<PlayerGunner>("Gunner");
+        Hero<PlayerWizard>("Wizard");
+        Hero<PlayerArcher>("Archer");
+        Hero<PlayerThief>("Thief");
+        Hero<PlayerWarrior>("Warrior");
+
+        Weapon<WeaponBase>("Hand");
+        Weapon<Gun>("Revolver");
+        Weapon<Staff>("FireStaff").magicName = "MagicBall";
+        Bow bow = Weapon<Bow>("WoodenBow");
+        bow.rightHand = Node("RightHand", bow.gameObject).transform;
+        Shuriken shuriken = Weapon<Shuriken>("Shuriken");
+        shuriken.shurikenSprite = Node("Sprite", shuriken.gameObject, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+        Sword sword = Weapon<Sword>("ShortSword");
+        Node("Blade", sword.gameObject, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
+
+        GameObject gauge = Prefab("UIGauge", typeof(UIGauge));
+        gauge.GetComponent<UIGauge>().bar = Node("Bar", gauge, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
+        Prefab("Shadow", typeof(Shadow));
+    }
+
+    static GameObject Prefab(string name, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        go.SetActive(false);
+        foreach (Type t in components) go.AddComponent(t);
+        Resources.Register(name, go);
+        return go;
+    }
+
+    static T Hero<T>(string name) where T : PlayerBase
+    {
+        GameObject go = Prefab(name);
+        Skeleton(go, "Hero");
+        T hero = go.AddComponent<T>();
+        go.AddComponent<UnitState>();
+        go.AddComponent<PlayerSkin>();
+        BoxCollider2D collider = go.AddComponent<BoxCollider2D>();
+        collider.size = new Vector2(0.6f, 1.6f);
+        collider.offset = new Vector2(0, 0.8f);
+        hero.bodyCollider = collider;
+        GameObject body = Node("Body", go, typeof(SkeletonUtilityBone));
+        Node("Weapon", body, typeof(SkeletonUtilityBone), typeof(BoneFollower));
+        Node("Pelvis", go, typeof(SkeletonUtilityBone));
+        return hero;
+    }
+
+    static T Weapon<T>(string name) where T : WeaponBase
+    {
+        GameObject go = Prefab(name, typeof(T));
+        Node("Aim", go).transform.localPosition = new Vector3(0.5f, 0, 0);
+        return go.GetComponent<T>();
+    }
+
+    static void Skeleton(GameObject go, string skeleton)
+    {
+        go.AddComponent<SkeletonAnimation>().skeletonDataAsset = Resources.Load<SkeletonDataAsset>(skeleton);
+    }
+    #endregion
+
+    #region Building blocks
+    /// <summary>A child object (on the UI layer under the UI root), with components.</summary>
+    public static GameObject Node(string name, GameObject parent, params Type[] components)
+    {
+        GameObject go = new GameObject(name);
+        if (parent == null) go.SetActive(false);
+        else go.transform.SetParent(parent.transform, false);
+        if (parent != null) go.layer = parent.layer;
+        else if (name == "UI") go.layer = Layer.UI;
+        foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    static T Window<T>(string name) where T : UIWindow
+    {
+        GameObject go = Node(name, ui);
+        go.SetActive(false);
+        T window = go.AddComponent<T>();
+        window.title = Text("Title", go, "");
+        return window;
+    }
+
+    static TextMeshPro Text(string name, GameObject parent, string text)
+    {
+        TextMeshPro t = Node(name, parent, typeof(TextMeshPro)).GetComponent<TextMeshPro>();
+        t.text = text;
+        return t;
+    }
+
+    static void Box(GameObject go, float width, float height)
+    {
+        go.AddComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(width, height, 0));
+        go.AddComponent<BoxCollider>().size = new Vector3(width, height, 0.1f);
+    }
+
+    static void Target(tk2dUIItem item, GameObject target, string method)
+    {
+        item.sendMessageTarget = target;
+        item.SendMessageOnClickMethodName = method;
+    }
+
+    /// <summary>A button at (x, y) in its parent that sends method to target when clicked.</summary>
+    static tk2dUIItem Button(string name, GameObject parent, GameObject target, string method, float x, float y)
+    {
+        GameObject go = Node(name, parent);
+        go.transform.localPosition = new Vector3(x, y, -0.1f);
+        Box(go, 1.2f, 0.6f);
+        tk2dUIItem item = go.AddComponent<tk2dUIItem>();
+        Target(item, target, method);
+        return item;
+    }
+
+    static GameObject[] Buttons(GameObject parent, string method, params string[] names)
+    {
+        List<GameObject> list = new List<GameObject>();
+        foreach (string name in names) list.Add(Button(name, parent, parent, method, 0, 0).gameObject);
+        return list.ToArray();
+    }
+    #endregion
+
+    /// <summary>The active component of that type on an object of that name.</summary>
+    public static T Find<T>(string name) where T : Component
+    {
+        foreach (GameObject root in new[] { ui })
+        {
+            foreach (T c in root.GetComponentsInChildren<T>())
+            {
+                if (c.name == name) return c;
+            }
+        }
+        return null;
+    }
+
+    /// <summary>Prints the open windows, the texts on screen and the skins worn.</summary>
+    public static void Show()
+    {
+        foreach (UIWindow window in ui.GetComponentsInChildren<UIWindow>())
+        {
+            Console.WriteLine("[" + window.name + "]");
+            foreach (TMP_Text text in window.GetComponentsInChildren<TMP_Text>())
+            {
+                if (text.text.Length > 0) Console.WriteLine("  " + text.transform.parent.name + "/" + text.name + ": " + text.text);
+            }
+            foreach (SkeletonAnimation s in window.GetComponentsInChildren<SkeletonAnimation>())
+            {
+                Console.WriteLine("  " + s.name + ": skin " + s.skeleton.Skin);
+            }
+        }
+    }
+}
