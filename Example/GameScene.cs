@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
-public static class GameScene
+public static partial class GameScene
 {
     static GameObject ui;
 
@@ -26,12 +26,24 @@ public static class GameScene
         BuildCharacterRemove();
         Node("Top", ui, typeof(UITop)).GetComponent<UITop>().completeButton = Node("Complete", ui);
         BuildJoystick();
+        BuildLevel();
+        BuildHeroPlay();
+        BuildControls();
+        BuildShop();
+        BuildRewards();
 
         BuildPrefabs();
         cameras.SetActive(true);
         ui.SetActive(true);
         Node("GameStart", null, typeof(GameStart)).SetActive(true);
     }
+
+    // The parts each area adds to the scene (windows under the UI root, prefabs), in their own files.
+    static partial void BuildLevel();
+    static partial void BuildHeroPlay();
+    static partial void BuildControls();
+    static partial void BuildShop();
+    static partial void BuildRewards();
 
     #region UI
     static void BuildMain()
