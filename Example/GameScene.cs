@@ -26,6 +26,8 @@ public static partial class GameScene
         BuildCharacterRemove();
         Node("Top", ui, typeof(UITop)).GetComponent<UITop>().completeButton = Node("Complete", ui);
         BuildJoystick();
+        Toast("Toast");
+        Toast("HudToast");
         BuildLevel();
         BuildHeroPlay();
         BuildControls();
@@ -91,6 +93,13 @@ public static partial class GameScene
         UICharacterRemove remove = Window<UICharacterRemove>("CharacterRemove");
         Button("OK", remove.gameObject, remove.gameObject, "onClickOK", -1, -1);
         Button("Cancel", remove.gameObject, remove.gameObject, "onClickCancel", 1, -1);
+    }
+
+    static void Toast(string name)
+    {
+        UIHudToast toast = Node(name, ui, typeof(UIHudToast)).GetComponent<UIHudToast>();
+        toast.text = Text("Text", toast.gameObject, "");
+        toast.gameObject.SetActive(false);
     }
 
     static void BuildJoystick()
@@ -243,9 +252,10 @@ public static partial class GameScene
         return null;
     }
 
-    /// <summary>Prints the open windows, the texts on screen and the skins worn.</summary>
+    /// <summary>Prints the open windows, the toasts, the texts on screen and the skins worn.</summary>
     public static void Show()
     {
+        foreach (UIHudToast toast in ui.GetComponentsInChildren<UIHudToast>()) Console.WriteLine("(" + toast.name + ": " + toast.text.text + ")");
         foreach (UIWindow window in ui.GetComponentsInChildren<UIWindow>())
         {
             Console.WriteLine("[" + window.name + "]");

@@ -123,18 +123,31 @@ public class UI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows a message on screen.
+	/// Shows a message on screen, in the toast named "Toast" under the UI root.
 	/// </summary>
 	public static UIHudToast Toast(string message)
 	{
-		throw new System.NotImplementedException();
+		return toast("Toast", message);
 	}
 
 	/// <summary>
-	/// Shows a message over the game.
+	/// Shows a message over the game, in the toast named "HudToast" under the UI root.
 	/// </summary>
 	public static UIHudToast HudToast(string message)
 	{
-		throw new System.NotImplementedException();
+		return toast("HudToast", message);
+	}
+
+	static UIHudToast toast(string name, string message)
+	{
+		foreach (UIHudToast toast in instance.GetComponentsInChildren<UIHudToast>(true))
+		{
+			if (toast.name == name)
+			{
+				return toast.show(message);
+			}
+		}
+		Log.Error("No toast named " + name);
+		return null;
 	}
 }
