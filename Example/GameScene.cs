@@ -12,6 +12,8 @@ public static partial class GameScene
     /// <summary>Builds the whole scene; it wakes when done, and the start component runs on the first frame.</summary>
     public static void Build()
     {
+        // The device speaks English: money shows as "$ 1,000".
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.GetCultureInfo("en-US");
         GameObject cameras = Node("Cameras", null);
         Node("Main Camera", cameras, typeof(Camera)).tag = "MainCamera";
         Camera uiCamera = Node("UI Camera", cameras, typeof(Camera)).GetComponent<Camera>();
@@ -24,7 +26,8 @@ public static partial class GameScene
         BuildMain();
         BuildCreateCharacter();
         BuildCharacterRemove();
-        Node("Top", ui, typeof(UITop)).GetComponent<UITop>().completeButton = Node("Complete", ui);
+        UITop top = Node("Top", ui, typeof(UITop)).GetComponent<UITop>();
+        top.completeButton = Button("Complete", top.gameObject, top.gameObject, "onClickComplete", 5, 3).gameObject;
         BuildJoystick();
         Toast("Toast");
         Toast("HudToast");
@@ -55,7 +58,7 @@ public static partial class GameScene
         main.plain = Node("Plain", go);
         main.main = Node("MainGroup", go, typeof(UIGroup)).GetComponent<UIGroup>();
         main.room = Node("RoomGroup", go, typeof(UIGroup)).GetComponent<UIGroup>();
-        Button("Dungeon", main.main.gameObject, go, "onClickDungeon", 3, -3);
+        Button("Dungeon", main.room.gameObject, go, "onClickDungeon", 3, -3);
 
         GameObject slots = Node("Slots", main.main.gameObject);
         slots.AddComponent<UICharacterSlots>();
@@ -156,6 +159,8 @@ public static partial class GameScene
         T hero = go.AddComponent<T>();
         go.AddComponent<UnitState>();
         go.AddComponent<PlayerSkin>();
+        ItemPickUp pickUp = go.AddComponent<ItemPickUp>();
+        pickUp.canPickupCoin = pickUp.canPickupItem = true;
         BoxCollider2D collider = go.AddComponent<BoxCollider2D>();
         collider.size = new Vector2(0.6f, 1.6f);
         collider.offset = new Vector2(0, 0.8f);
@@ -252,9 +257,24 @@ public static partial class GameScene
         return null;
     }
 
-    /// <summary>Prints the open windows, the toasts, the texts on screen and the skins worn.</summary>
+    /// <summary>Prints the open windows, the toasts, the texts on screen and the skins worn, and during a
+    /// level the units and drops on the map.</summary>
     public static void Show()
     {
+        if (GameMap.IsPlaying)
+        {
+            PlayerBase p = GameMap.Player;
+            Console.WriteLine("level " + GameMap.LevelName + (GameMap.Pause ? " (paused)" : "") + ": " + p.name + " Lv." + p.Level + " HP " + (int)p.HP + "/" + (int)p.MaxHP
+                + " MP " + (int)p.MP + "/" + (int)p.MaxMP + " EXP " + p.EXP + " at " + p.transform.position.x.ToString("F1") + ", gold " + Inventory.Gold);
+            foreach (Unit u in UnityEngine.Object.FindObjectsOfType<Unit>())
+            {
+                if (u != p) Console.WriteLine("  " + u.name + " HP " + (int)u.HP + "/" + (int)u.MaxHP + " at " + u.transform.position.x.ToString("F1"));
+            }
+            foreach (FieldItemBase f in UnityEngine.Object.FindObjectsOfType<FieldItemBase>())
+            {
+                Console.WriteLine("  " + (f is Gold g ? g.Value + " gold" : ((FieldItem)f).Code.ToString()) + " on the ground at " + f.transform.position.x.ToString("F1"));
+            }
+        }
         foreach (UIHudToast toast in ui.GetComponentsInChildren<UIHudToast>()) Console.WriteLine("(" + toast.name + ": " + toast.text.text + ")");
         foreach (UIWindow window in ui.GetComponentsInChildren<UIWindow>())
         {

@@ -37,6 +37,7 @@ static class Fresh
     public static string Start(params Type[] restart)
     {
         Engine.Reset();
+        UnityEngine.Random.InitState(1);
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
         Restart(restart);
         return Application.persistentDataPath;

@@ -245,28 +245,31 @@ public static class Extensions
 
     #region Spine
     /// <summary>
-    /// Sets the animation on track 1; an animation already playing there is kept unless forced.
+    /// Sets the animation on track 1. Unforced, it keeps the animation when it already plays, and does
+    /// not cut short a one-shot animation that is still playing.
     /// </summary>
-    public static void Play(this SkeletonAnimation s, string name, bool loop = false, bool force = false)
+    public static void Play(this SkeletonAnimation s, string name, bool loop = false, bool force = true)
     {
-        if (force || !s.IsPlaying(name))
+        Spine.TrackEntry current = s.state.GetCurrent(1);
+        if (!force && current != null && (current.Animation.Name == name || !current.Loop && current.Time < current.Animation.Duration))
         {
-            s.state.SetAnimation(1, name, loop);
+            return;
         }
+        s.state.SetAnimation(1, name, loop);
     }
 
     /// <summary>
-    /// Queues the animation on track 1; the same animation already last in line is not queued again
-    /// unless forced.
+    /// Plays the animation on track 1 after the current one, or at once when forced; an animation
+    /// already playing or last in line is not added again.
     /// </summary>
     public static void AddAnimation(this SkeletonAnimation s, string name, bool loop = false, float delay = 0, bool force = false)
     {
         Spine.TrackEntry current = s.state.GetCurrent(1);
-        if (current == null)
+        if (current == null || force && current.Animation.Name != name)
         {
             s.state.SetAnimation(1, name, loop);
         }
-        else if (force || current.Animation.Name != name)
+        else if (current.Animation.Name != name && s.state.GetLast(1).Animation.Name != name)
         {
             s.state.AddAnimation(1, name, loop, delay);
         }

@@ -9,10 +9,12 @@ public class UIBase : MonoBehaviour
 	/// <summary>
 	/// Shared buffer for building texts.
 	/// </summary>
-	protected StringBuilder StringBuild;
+	protected StringBuilder StringBuild = new StringBuilder();
 
+	/// <summary>
+	/// Where a piece of UI sets itself up; subclasses add their own setup.
+	/// </summary>
 	protected virtual void Awake()
 	{
-		StringBuild = new StringBuilder();
 	}
 }

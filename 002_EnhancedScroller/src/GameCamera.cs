@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game camera: the map's walls, the target it follows, and shakes.
+/// The game camera: it follows its target between the map's walls, and shakes.
 /// </summary>
 public static class GameCamera
 {
@@ -9,18 +9,49 @@ public static class GameCamera
     public static Transform LeftWall;
     public static Transform FollowTarget;
 
+    static float shakeValue;
+    static float shakeLeftTime;
+
     public static bool IsFollowing
     {
-        get { throw new System.NotImplementedException(); }
+        get { return FollowTarget != null && Camera.main != null; }
     }
 
+    /// <summary>
+    /// The width of the world the camera sees.
+    /// </summary>
     public static float Width
     {
-        get { throw new System.NotImplementedException(); }
+        get { return Camera.main.orthographicSize * 2f * Screen.width / Screen.height; }
     }
 
     public static void Shake(float value, float time)
     {
-        throw new System.NotImplementedException();
+        shakeValue = value;
+        shakeLeftTime = time;
+    }
+
+    /// <summary>
+    /// Puts the camera over its target, kept inside the walls, shaken while a shake lasts.
+    /// </summary>
+    public static void follow()
+    {
+        if (!IsFollowing)
+        {
+            return;
+        }
+        float x = FollowTarget.position.x;
+        if (LeftWall != null && RightWall != null)
+        {
+            x = Mathf.Clamp(x, LeftWall.position.x + Width / 2f, Mathf.Max(LeftWall.position.x + Width / 2f, RightWall.position.x - Width / 2f));
+        }
+        Vector3 p = Camera.main.transform.position;
+        p.x = x;
+        if (0 < shakeLeftTime)
+        {
+            shakeLeftTime -= Time.deltaTime;
+            p.x += Random.Range(-shakeValue, shakeValue);
+        }
+        Camera.main.transform.position = p;
     }
 }

@@ -150,9 +150,20 @@ public static class Item
                 && (Species.Count == 0 || Species.Contains((Unit.Species)species));
         }
 
+        /// <summary>
+        /// Calls onOption for each option in catalogue order, the hidden ones (Skill.IsHideOption)
+        /// only withHidden: its value at the level, whether a next level exists and the value there.
+        /// </summary>
         public void loop(int level, bool withHidden, Action<Option, float, bool, float> onOption)
         {
-            throw new NotImplementedException();
+            for (int i = 0; i < Options.Count; i++)
+            {
+                Option option = Options[i].option;
+                if (withHidden || !Skill.IsHideOption(option))
+                {
+                    onOption(option, this[level, option], level < MaxLevel, this[level + 1, option]);
+                }
+            }
         }
     }
 

@@ -1,12 +1,15 @@
 using UnityEngine;
+using TMPro;
 
 /// <summary>
 /// The buy button with the price.
 /// </summary>
 public class UIBuyButton : MonoBehaviour
 {
+    public TextMeshPro price;
+
     public void set(int price)
     {
-        throw new System.NotImplementedException();
+        this.price.text = price.ToGold();
     }
 }

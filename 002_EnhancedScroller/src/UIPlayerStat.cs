@@ -35,6 +35,7 @@ public class UIPlayerStat : MonoBehaviour
         exp.set(GameMap.Player.NextEXP, GameMap.Player.EXP);
         hp.SetText((int)GameMap.Player.MaxHP);
         mp.SetText((int)GameMap.Player.MaxMP);
+        skillPoint.SetText(GameMap.Player.SkillPoint);
 
         // The item bonus is shown after the total, e.g. STR 20 with 5 from items reads "20+5".
         var bstr = (int)GameMap.Player.item[Option.STR];

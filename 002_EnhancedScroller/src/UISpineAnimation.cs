@@ -3,10 +3,17 @@ using UnityEngine;
 /// <summary>
 /// A skeleton shown in the UI.
 /// </summary>
+[RequireComponent(typeof(SkeletonAnimation))]
 public class UISpineAnimation : MonoBehaviour
 {
+    /// <summary>
+    /// Shows that skeleton, idling.
+    /// </summary>
     public void set(SkeletonDataAsset skeletonDataAsset)
     {
-        throw new System.NotImplementedException();
+        SkeletonAnimation spine = GetComponent<SkeletonAnimation>();
+        spine.skeletonDataAsset = skeletonDataAsset;
+        spine.Reset();
+        spine.Play("Idle", true, true);
     }
 }

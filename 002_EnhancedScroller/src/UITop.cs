@@ -21,6 +21,17 @@ public class UITop : UIBase
         completeButton.SetActive(false);
     }
 
+    /// <summary>
+    /// Leaves the cleared level for the main menu.
+    /// </summary>
+    void onClickComplete(tk2dUIItem item)
+    {
+        UI.Find<UIReward>().hide();
+        GameMap.Clear();
+        UserData.SaveAll();
+        UI.Show<UIMain>();
+    }
+
     public void onClickSwap(tk2dUIItem item)
     {
         throw new System.NotImplementedException();

@@ -82,6 +82,14 @@ namespace Spine
 
         public TrackEntry GetCurrent(int trackIndex) => trackIndex < tracks.Count ? tracks[trackIndex] : null;
 
+        /// <summary>The last animation queued on the track, or the current one.</summary>
+        public TrackEntry GetLast(int trackIndex)
+        {
+            TrackEntry e = GetCurrent(trackIndex);
+            while (e != null && e.Next != null) e = e.Next;
+            return e;
+        }
+
         public void ClearTrack(int trackIndex) { if (trackIndex < tracks.Count) tracks[trackIndex] = null; }
         public void ClearTracks() { tracks.Clear(); }
 
@@ -97,9 +105,8 @@ namespace Spine
         /// when it ends with a delay of 0).</summary>
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
-            TrackEntry last = GetCurrent(trackIndex);
+            TrackEntry last = GetLast(trackIndex);
             if (last == null) return SetAnimation(trackIndex, animationName, loop);
-            while (last.Next != null) last = last.Next;
             TrackEntry entry = Entry(animationName, loop);
             entry.Delay = delay > 0 ? delay : last.Animation.Duration;
             last.Next = entry;

@@ -50,6 +50,17 @@ namespace UnityEngine
         }
         public static T FindObjectOfType<T>() where T : Object => FindObjectOfType(typeof(T)) as T;
 
+        /// <summary>Every active component of the type, in creation order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> list = new List<T>();
+            foreach (GameObject go in Engine.Live())
+            {
+                if (go.activeInHierarchy) list.AddRange(go.GetComponents<T>());
+            }
+            return list.ToArray();
+        }
+
         public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
