@@ -28,7 +28,6 @@ public static partial class GameScene
         BuildCharacterRemove();
         UITop top = Node("Top", ui, typeof(UITop)).GetComponent<UITop>();
         top.completeButton = Button("Complete", top.gameObject, top.gameObject, "onClickComplete", 5, 3).gameObject;
-        BuildJoystick();
         Toast("Toast");
         Toast("HudToast");
         BuildLevel();
@@ -105,18 +104,6 @@ public static partial class GameScene
         toast.gameObject.SetActive(false);
     }
 
-    static void BuildJoystick()
-    {
-        UIJoystick joystick = Node("Joystick", ui, typeof(UIJoystick)).GetComponent<UIJoystick>();
-        GameObject go = joystick.gameObject;
-        joystick.TypeA = Node("A", go);
-        joystick.TypeB = Node("B", go);
-        joystick.reloadButton = Node("Reload", go);
-        GameObject circle = Node("Circle", joystick.TypeA, typeof(JoystickCircle));
-        joystick.circle = circle.GetComponent<JoystickCircle>();
-        joystick.circle.background = Node("Background", circle, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
-        joystick.circle.joystick = Node("Knob", circle, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
-    }
     #endregion
 
     #region Prefabs
@@ -127,16 +114,6 @@ public static partial class GameScene
         Hero<PlayerArcher>("Archer");
         Hero<PlayerThief>("Thief");
         Hero<PlayerWarrior>("Warrior");
-
-        Weapon<WeaponBase>("Hand");
-        Weapon<Gun>("Revolver");
-        Weapon<Staff>("FireStaff").magicName = "MagicBall";
-        Bow bow = Weapon<Bow>("WoodenBow");
-        bow.rightHand = Node("RightHand", bow.gameObject).transform;
-        Shuriken shuriken = Weapon<Shuriken>("Shuriken");
-        shuriken.shurikenSprite = Node("Sprite", shuriken.gameObject, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
-        Sword sword = Weapon<Sword>("ShortSword");
-        Node("Blade", sword.gameObject, typeof(BoxCollider2D)).GetComponent<BoxCollider2D>().isTrigger = true;
 
         GameObject gauge = Prefab("UIGauge", typeof(UIGauge));
         gauge.GetComponent<UIGauge>().bar = Node("Bar", gauge, typeof(tk2dSprite)).GetComponent<tk2dSprite>();
@@ -169,13 +146,6 @@ public static partial class GameScene
         Node("Weapon", body, typeof(SkeletonUtilityBone), typeof(BoneFollower));
         Node("Pelvis", go, typeof(SkeletonUtilityBone));
         return hero;
-    }
-
-    static T Weapon<T>(string name) where T : WeaponBase
-    {
-        GameObject go = Prefab(name, typeof(T));
-        Node("Aim", go).transform.localPosition = new Vector3(0.5f, 0, 0);
-        return go.GetComponent<T>();
     }
 
     static void Skeleton(GameObject go, string skeleton)
