@@ -31,8 +31,8 @@ public static partial class GameScene
         Toast("Toast");
         Toast("HudToast");
         BuildLevel();
-        BuildHeroPlay();
         BuildControls();
+        BuildHeroPlay();
         BuildShop();
         BuildRewards();
 
@@ -143,7 +143,7 @@ public static partial class GameScene
         collider.offset = new Vector2(0, 0.8f);
         hero.bodyCollider = collider;
         GameObject body = Node("Body", go, typeof(SkeletonUtilityBone));
-        Node("Weapon", body, typeof(SkeletonUtilityBone), typeof(BoneFollower));
+        Node("Weapon", go, typeof(SkeletonUtilityBone), typeof(BoneFollower)).transform.localPosition = new Vector3(0, 0.8f, 0);
         Node("Pelvis", go, typeof(SkeletonUtilityBone));
         return hero;
     }

@@ -5,7 +5,7 @@ using Xunit;
 public class MonsterTests
 {
     /// <summary>A level with its waves stopped, so only the test's monsters are about.</summary>
-    static PlayerBase Quiet(Unit.Class Class = Unit.Class.Wizard)
+    internal static PlayerBase Quiet(Unit.Class Class = Unit.Class.Wizard)
     {
         PlayerBase hero = Game.Play("0-1", Class);
         GameMap.Current.StopAllCoroutines();

@@ -112,8 +112,9 @@ public static class ObjectPool
 		{
 			if (poolRoot == null)
 			{
+				// The root stays active: a released object is inactive itself, and one switched back on
+				// in place (a revived hero) runs again.
 				poolRoot = new GameObject("ObjectPool");
-				poolRoot.SetActive(false);
 			}
 			return poolRoot.transform;
 		}

@@ -1,24 +1,13 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// A magic ball cast from a staff.
+/// A magic ball cast from a staff: it shows at the staff's tip and flies when cast.
 /// </summary>
-public class MagicBall : MonoBehaviour
+public class MagicBall : Projectile
 {
-    public Action<Unit, Damage> OnHitMonster;
-    public Unit Owner;
-    public WeaponBase Weapon;
-    public Vector2 velocity;
-    public bool Sleep;
-
     public void show(Vector3 position)
     {
-        throw new System.NotImplementedException();
-    }
-
-    public void move()
-    {
-        throw new System.NotImplementedException();
+        transform.position = position;
+        transform.LookAtDirection2D(velocity);
     }
 }

@@ -1,6 +1,21 @@
+using UnityEngine;
+
 /// <summary>
-/// Archer hero.
+/// Archer hero: shoots the equipped bow when its delay is over.
 /// </summary>
 public class PlayerArcher : PlayerBase
 {
+    public override void attack(Vector2 direction)
+    {
+        state.Aiming = true;
+        Bow bow = EquiptedWeapon.GetComponent<Bow>();
+        if (0 < bow.LeftDelay || state.Attacking)
+        {
+            return;
+        }
+
+        lookAtDirection(direction);
+        onAttackEvent(direction);
+        bow.fire();
+    }
 }

@@ -738,13 +738,13 @@ public class PlayerBase : Unit {
 			return 0f;
 		if (buff.has(Buff.MagicArmor)) {
 			BuffBase magicArmor = buff.get(Buff.MagicArmor);
-			// The armor absorbs until its value reaches 0. When it runs out, the shortfall is
-			// added onto the damage and the buff is removed.
+			// The armor absorbs until its value reaches 0. When it runs out, only the shortfall
+			// goes on as damage and the buff is removed.
 			magicArmor.Value -= damage.value;
 			if (magicArmor.Value > 0f) {
 				return 0f;
 			} else {
-				damage.value += Mathf.Abs(magicArmor.Value);
+				damage.value = Mathf.Abs(magicArmor.Value);
 				buff.remove(Buff.MagicArmor);
 			}
 		}

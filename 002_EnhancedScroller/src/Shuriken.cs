@@ -13,6 +13,7 @@ public class Shuriken : WeaponBase {
 	
 
 	public void readyFire() {
+		PlayersDamage = Player.Damage;
 		// The delay is shortened by both the AttackSpeed skill and the attack speed buff.
 		LeftDelay = AttackSpeed / 
 			( 1 + Owner.skill[Skill.Code.AttackSpeed].TotalValue 

@@ -1,30 +1,26 @@
-using System;
 using UnityEngine;
 
 /// <summary>
-/// A thrown shuriken.
+/// A thrown shuriken: it spins or points along its flight, and hits only once thrown.
 /// </summary>
-public class ShurikenObject : MonoBehaviour
+public class ShurikenObject : Projectile
 {
-    public Action<Unit, Damage> OnHitMonster;
     public tk2dSprite shurikenSprite;
-    public Vector2 velocity;
-    public bool Sleep;
     public bool isLookAtVelocity;
+
+    protected override bool TurnsAlongVelocity
+    {
+        get { return isLookAtVelocity; }
+    }
 
     public bool CollisionEnable
     {
-        get { throw new System.NotImplementedException(); }
-        set { throw new System.NotImplementedException(); }
+        get { return collider2D.enabled; }
+        set { collider2D.enabled = value; }
     }
 
     public void setSprite(string spriteName)
     {
-        throw new System.NotImplementedException();
-    }
-
-    public void move()
-    {
-        throw new System.NotImplementedException();
+        shurikenSprite.SetSprite(spriteName);
     }
 }

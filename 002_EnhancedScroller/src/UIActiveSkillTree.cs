@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// The active skill tree window.
+/// The active skill tree's refresh event; skill buttons redraw on it.
 /// </summary>
-public class UIActiveSkillTree : UIWindow
+public static class UIActiveSkillTree
 {
     public static event Action OnCompleteRefresh;
 }

@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>
-/// The passive skill tree window.
+/// The passive skill tree's refresh event; skill buttons redraw on it.
 /// </summary>
-public class UISkillTree : UIWindow
+public static class UISkillTree
 {
     public static event Action OnCompleteRefresh;
 }

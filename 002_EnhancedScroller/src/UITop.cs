@@ -34,11 +34,15 @@ public class UITop : UIBase
 
     public void onClickSwap(tk2dUIItem item)
     {
-        throw new System.NotImplementedException();
+        GameMap.Player.trySwapWeapon();
     }
 
+    /// <summary>
+    /// Refills the equipped weapon's bullets.
+    /// </summary>
     public void onClickReload(tk2dUIItem item)
     {
-        throw new System.NotImplementedException();
+        WeaponBase weapon = GameMap.Player.EquiptedWeapon;
+        weapon.Durability = weapon.MaxDurability;
     }
 }

@@ -1,0 +1,184 @@
+using System.Linq;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using Xunit;
+
+public class HeroTests
+{
+    static string LastSound => MasterAudio.Played.Last().name;
+
+    static void Equip(int index, Item.Code code, int level = 1)
+    {
+        Character.Current.equip(index, new ItemSlot { Code = (int)code, Count = 1, Level = level, UniqueID = Inventory.CreateUniqueID() });
+    }
+
+    [Fact]
+    public void J16_the_hero_takes_its_data_and_gear_levels_up_recovers_moves_and_is_hurt_by_touch_once_a_second()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Assert.Equal((120f, 120f, 50f, 50f), (hero.MaxHP, hero.HP, hero.MaxMP, hero.MP));
+        Assert.Equal(("Revolver", 12), (hero.EquiptedWeapon.name, hero.EquiptedWeapon.Durability));
+
+        Equip(6, Item.Code.PowerRing);
+        Equip((int)ItemSlot.Type.Pet, Item.Code.Genie);
+        hero.linkData(Character.Current);
+        int str = (int)Item.Code.PowerRing.GetData()[1, Option.STR];
+        Assert.Equal((10 + str - 8) * 0.05f, hero.StatDefense, 4);
+        Assert.True(Object.FindObjectOfType<Pet>().gameObject.activeInHierarchy);
+
+        hero.EXP = hero.NextEXP + 3;
+        Assert.Equal((2, 3, 1), (hero.Level, hero.EXP, hero.SkillPoint));
+        Assert.Equal(125, hero.MaxHP);
+        Assert.True(Object.FindObjectOfType<LevelUPEffect>().gameObject.activeInHierarchy);
+
+        hero.HP = 100;
+        hero.MP = 0;
+        Engine.Run(1);
+        Assert.Equal(102, hero.HP, 0);
+        Assert.Equal(1.05f, hero.MP, 2);
+
+        for (int i = 0; i < 30; i++)
+        {
+            hero.move(3);
+            Engine.Frame(1 / 60f);
+        }
+        Assert.Equal("Walk", LastSound);
+        Assert.True(hero.transform.position.x > 1);
+        hero.stopMove();
+        hero.jump(hero.JumpAbility);
+        Assert.Equal("Jump", LastSound);
+        Engine.Run(1.5f);
+        Assert.True(hero.IsGround);
+
+        PlayerBase.DodgePerStat = 0;
+        Monster zombie = Game.Spawn<Monster>("Zombie", hero.transform.position.x);
+        zombie.transform.Find("Weapon").gameObject.SetActive(false);
+        float hp = hero.HP;
+        // Recovery adds 2 HP a second meanwhile.
+        Engine.Run(0.5f);
+        Assert.InRange(hp - hero.HP, zombie.Damage - 1.1f, zombie.Damage);
+        Engine.Run(0.6f);
+        Assert.InRange(hp - hero.HP, 2 * zombie.Damage - 2.3f, 2 * zombie.Damage);
+    }
+
+    [Fact]
+    public void Damage_is_blocked_by_Invisible_absorbed_by_MagicArmor_dodged_with_a_MISS_and_cut_by_defense()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Monster zombie = Game.Spawn<Monster>("Zombie", 6);
+        PlayerBase.DodgePerStat = 0;
+
+        hero.buff.add(Buff.Invisible, 1);
+        Assert.Equal(0, hero.takeDamage(Game.Hit(zombie, hero, 30)));
+        Engine.Run(1.1f);
+        hero.buff.add(Buff.MagicArmor, 5).Value = 20;
+        Assert.Equal(0, hero.takeDamage(Game.Hit(zombie, hero, 15)));
+        Assert.Equal(120, hero.HP);
+        Assert.Equal(10, hero.takeDamage(Game.Hit(zombie, hero, 15)));
+        Assert.False(hero.buff.has(Buff.MagicArmor));
+
+        PlayerBase.DodgePerStat = 0.5f;
+        Assert.Equal(0, hero.takeDamage(Game.Hit(zombie, hero, 30)));
+        Assert.Contains(Object.FindObjectsOfType<UIHudText>(), t => t.GetComponent<TMPro.TextMeshPro>().text == "MISS");
+        Assert.Equal(110, hero.HP);
+    }
+}
+
+public class WeaponTests
+{
+    /// <summary>A monster that stands at x and neither moves, is knocked back, nor swings its weapon.</summary>
+    internal static Monster Target(string code, float x, float hp = 30)
+    {
+        Monster m = Game.Spawn<Monster>(code, x);
+        Unit.Stat stat = UnitInfo.GetInfo(m.name.TryParse<Unit.Code>()).Clone();
+        stat.Speed = stat.RunSpeed = stat.KnockBack = 0;
+        stat.MaxHP = hp;
+        m.applyStat(stat);
+        m.transform.Find("Weapon").gameObject.SetActive(false);
+        return m;
+    }
+
+    static WeaponBase Arm(PlayerBase hero, Item.Code code)
+    {
+        Character.Current.equip((int)ItemSlot.Type.Weapon2Hand, new ItemSlot { Code = (int)code, Count = 1, Level = 1 });
+        UI.Find<UITop>().onClickSwap(null);
+        UI.Find<UITop>().onClickReload(null);
+        return hero.EquiptedWeapon;
+    }
+
+    static void Hold(PlayerBase hero, float seconds)
+    {
+        for (float t = 0; t < seconds; t += 1 / 60f)
+        {
+            hero.attackOrPunch(Vector2.right);
+            Engine.Frame(1 / 60f);
+        }
+    }
+
+    [Fact]
+    public void J17_the_gunner_fires_after_each_delay_until_out_of_bullets_reloads_and_swaps()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Monster zombie = Target("Zombie", 3);
+        WeaponBase gun = hero.EquiptedWeapon;
+
+        hero.attackOrPunch(Vector2.right);
+        Assert.Equal((19f, 11), (zombie.HP, gun.Durability));
+        Assert.True(hero.IsRebounding);
+        Assert.True(Object.FindObjectOfType<BulletShadow>().gameObject.activeInHierarchy);
+        Assert.True(Object.FindObjectOfType<EmptyBullet>().gameObject.activeInHierarchy);
+        hero.attackOrPunch(Vector2.right);
+        Assert.Equal(11, gun.Durability);
+        Engine.Run(0.45f);
+        hero.attackOrPunch(Vector2.right);
+        Assert.Equal((8f, 10), (zombie.HP, gun.Durability));
+
+        gun.Durability = 0;
+        Engine.Run(0.45f);
+        hero.attackOrPunch(Vector2.right);
+        Assert.Equal(8f, zombie.HP);
+        UI.Find<UITop>().onClickReload(null);
+        Assert.Equal(12, gun.Durability);
+
+        Assert.Equal("AWP", Arm(hero, Item.Code.AWP).name);
+        Assert.Equal((int)Item.Code.Revolver, Character.Current.getSlot((int)ItemSlot.Type.Weapon2Hand).Code);
+    }
+
+    [Fact]
+    public void The_AWP_pierces_halving_on_kills_the_shotgun_falls_off_the_minigun_spins_up_and_the_flame_burns()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Arm(hero, Item.Code.AWP);
+        Monster zombie = Target("Zombie", 2), behind = Target("Zombie", 4, 100);
+        hero.attackOrPunch(Vector2.right);
+        Assert.Equal((0f, 100 - 66 / 2f), (zombie.HP, behind.HP));
+        ObjectPool.Release(behind.gameObject);
+
+        Arm(hero, Item.Code.ShotGun);
+        // Each pellet carries a fifth of the damage, less past 2 units: at 3.3 units at most 35% of it.
+        float pellet = hero.Damage / 5;
+        Monster near = Target("Zombie", 1.5f);
+        hero.attackOrPunch(Vector2.right);
+        float loss = 30 - near.HP;
+        Assert.Equal(Mathf.Round(loss / pellet) * pellet, loss, 3);
+        ObjectPool.Release(near.gameObject);
+        Monster far = Target("Zombie", 4.2f);
+        Engine.Run(1);
+        hero.attackOrPunch(Vector2.right);
+        Assert.InRange(30 - far.HP, 0.1f, 5 * pellet * 0.35f);
+
+        Arm(hero, Item.Code.MiniGun);
+        Monster target = Target("Zombie", 3);
+        Hold(hero, 0.6f);
+        Assert.Equal(30, target.HP);
+        Hold(hero, 0.3f);
+        Assert.True(target.HP < 30);
+
+        Arm(hero, Item.Code.FlameShot);
+        ObjectPool.Release(target.gameObject);
+        Monster burnt = Target("Zombie", 1.5f);
+        Hold(hero, 1);
+        Assert.True(burnt.HP < 30);
+        Assert.Single(MasterAudio.Played, s => s.name == "FlameShot");
+    }
+}
