@@ -181,4 +181,109 @@ public class WeaponTests
         Assert.True(burnt.HP < 30);
         Assert.Single(MasterAudio.Played, s => s.name == "FlameShot");
     }
+
+    [Fact]
+    public void The_bow_draws_then_shoots_shurikens_leave_in_turn_and_bleed_and_slow_the_staff_costs_MP_and_the_sword_hits_once_a_swing()
+    {
+        PlayerBase archer = MonsterTests.Quiet(Unit.Class.Archer);
+        Monster zombie = Target("Zombie", 3, 100);
+        archer.attackOrPunch(Vector2.right);
+        Arrow arrow = Object.FindObjectOfType<Arrow>();
+        Assert.True(arrow.Sleep);
+        Engine.Run(0.4f);
+        Assert.Equal(100 - archer.Damage, zombie.HP, 3);
+        Assert.Contains(MasterAudio.Played, s => s.name == "Arrow");
+
+        PlayerBase thief = MonsterTests.Quiet(Unit.Class.Thief);
+        Character.Current.setSkillLevel((int)Skill.Code.Bleeding, 1);
+        Arm(thief, Item.Code.Icicle);
+        zombie = Target("Zombie", 3, 100);
+        thief.attackOrPunch(Vector2.right);
+        ShurikenObject[] held = Object.FindObjectsOfType<ShurikenObject>();
+        Assert.Equal(2, held.Length);
+        Assert.Single(held, s => s.CollisionEnable && s.isLookAtVelocity);
+        Engine.Run(0.06f);
+        Assert.All(held, s => Assert.True(s.CollisionEnable));
+        Engine.Run(0.5f);
+        Assert.Equal(100 - 2 * thief.Damage, zombie.HP, 0);
+        Assert.True(zombie.buff.has(Buff.Bleeding) && zombie.buff.has(Buff.Slow));
+
+        PlayerBase wizard = MonsterTests.Quiet(Unit.Class.Wizard);
+        zombie = Target("Zombie", 3, 100);
+        wizard.MP = 3;
+        wizard.attackOrPunch(Vector2.right);
+        Assert.True(UIHudToast.IsShowing);
+        Assert.Null(Object.FindObjectOfType<MagicBall>());
+        wizard.MP = 50;
+        wizard.attackOrPunch(Vector2.right);
+        Assert.Equal(45, wizard.MP, 0);
+        Engine.Run(0.6f);
+        Assert.Equal(100 - wizard.Damage, zombie.HP, 3);
+
+        PlayerBase warrior = MonsterTests.Quiet(Unit.Class.Warrior);
+        zombie = Target("Zombie", 0.5f, 100);
+        warrior.attackOrPunch(Vector2.right);
+        Assert.Equal("Attack1", warrior.GetComponent<SkeletonAnimation>().state.GetCurrent(1).Animation.Name);
+        Engine.Run(0.5f);
+        warrior.attackOrPunch(Vector2.right);
+        Assert.Equal("Attack2", warrior.GetComponent<SkeletonAnimation>().state.GetCurrent(1).Animation.Name);
+        Engine.Run(0.5f);
+        Assert.Equal(98, zombie.HP);
+    }
+}
+
+public class SkillTests
+{
+    [Fact]
+    public void J20_a_tap_on_the_skill_button_pays_MP_casts_the_buff_and_counts_the_cooldown_down()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Thief);
+        JoystickSkillButton button = GameScene.Find<JoystickSkillButton>("0");
+        Engine.Run(0.1f);
+        Assert.Equal(button.skillIcon.GetSpriteIdByName("Haste"), button.skillIcon.spriteId);
+        Assert.Equal(("MP:15", 1f), (button.requireMPText.text, button.coolDown.Value));
+
+        Game.Click("0");
+        Assert.Equal(60 - 15, hero.MP, 0);
+        Assert.True(hero.buff.has(Buff.Haste));
+        Assert.Equal(3 * (1 + hero.skill[Skill.Code.Haste][Option.Speed]), hero.SpeedAbility, 3);
+        Engine.Run(0.1f);
+        Assert.InRange(button.coolDown.Value, 0, 0.01f);
+        float mp = hero.MP;
+        Game.Click("0");
+        Assert.Equal(mp, hero.MP);
+
+        Engine.Run(8);
+        Assert.False(hero.buff.has(Buff.Haste));
+        Assert.Equal(3, hero.SpeedAbility);
+        Engine.Run(12);
+        Assert.Equal(1f, button.coolDown.Value);
+        hero.MP = 0;
+        Game.Click("0");
+        Assert.True(UIHudToast.IsShowing);
+        Assert.Equal(0, hero.skill.getLeftCoolDown(Skill.Code.Haste));
+    }
+
+    [Fact]
+    public void Buff_skills_take_the_skills_duration_and_values_and_the_others_stand_at_the_hero()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Wizard);
+        hero.transform.position = new Vector3(2, 0, 0);
+        PlayerBase.DodgePerStat = 0;
+
+        hero.doSkill(Skill.Code.MagicArmor);
+        Assert.Equal(hero.skill[Skill.Code.MagicArmor][Option.DamageAbsorb], hero.buff.get(Buff.MagicArmor).Value);
+        Engine.Run(10.1f);
+        Assert.False(hero.buff.has(Buff.MagicArmor));
+
+        Character.Current.setSkillLevel((int)Skill.Code.Invisible, 1);
+        hero.linkData(Character.Current, false);
+        hero.MP = hero.MaxMP;
+        hero.doSkill(Skill.Code.Invisible);
+        Assert.Equal(0, hero.takeDamage(Game.Hit(hero, hero, 10)));
+        Engine.Run(hero.skill[Skill.Code.Invisible][Option.Duration] + 0.1f);
+        Assert.False(hero.buff.has(Buff.Invisible));
+
+        Assert.Equal(2, hero.doSkill(Skill.Code.Meteor).transform.position.x);
+    }
 }

@@ -117,7 +117,6 @@ public class JoystickCircle : MonoBehaviour
                         case TouchPhase.Moved:
                             mouseDown = true;
                             isDown = true;
-                            firstAngleZ = MathUtil.toAngle(defaultPos, mousePos);
                             break;
                         case TouchPhase.Ended:
                         case TouchPhase.Canceled:

@@ -89,6 +89,10 @@ public class UnitPhysics : MonoBehaviour
             if (!IsGround)
             {
                 IsGround = true;
+                if (state != null)
+                {
+                    state.Jumping = false;
+                }
                 OnGround();
             }
         }
@@ -103,10 +107,6 @@ public class UnitPhysics : MonoBehaviour
     /// </summary>
     protected virtual void OnGround()
     {
-        if (state != null)
-        {
-            state.Jumping = false;
-        }
     }
 
     public virtual void jump(float value)
