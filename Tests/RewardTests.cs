@@ -132,9 +132,11 @@ public class RewardTests
         Assert.Same(over, UI.TopWindow);
         Assert.Equal(0, hero.HP);
 
-        Engine.Run(2);
+        // By now the dead hero has gone back to the pool; the revived one runs again where it was.
+        Engine.Run(5);
         Game.Click("VideoAD");
         Assert.False(over.gameObject.activeSelf);
+        Assert.True(hero.gameObject.activeInHierarchy);
         Assert.Equal((hero.MaxHP, hero.MaxMP, 1), (hero.HP, hero.MP, hero.RevivalCount));
         Assert.True(hero.buff.has(Buff.Undead));
         Engine.Run(12);
@@ -149,16 +151,6 @@ public class RewardTests
     {
         UIGameOver over = Die(Game.Play("0-1"));
         UIOption option = UI.Find<UIOption>();
-        if (option == null)
-        {
-            // A minimal options window until the scene holds one.
-            GameObject go = Scene.Object("Option", UI.Instance.gameObject);
-            option = go.AddComponent<UIOption>();
-            option.title = Scene.Object("Title", go).AddComponent<TextMeshPro>();
-            option.pauseObject = Scene.Object("Pause", go);
-            option.inactiveTypeA = Scene.Object("A", go);
-            option.inactiveTypeB = Scene.Object("B", go);
-        }
         Input.PressKey(KeyCode.Escape);
         Engine.Frame(1 / 60f);
         Engine.Frame(1 / 60f);
