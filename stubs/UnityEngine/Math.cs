@@ -171,6 +171,28 @@ namespace UnityEngine
             Encapsulate(b.min);
             Encapsulate(b.max);
         }
+
+        /// <summary>Where a ray from o along d first meets the box within distance (0 from inside), tested
+        /// on the first axes (2: x and y only).</summary>
+        internal bool Slab(Vector3 o, Vector3 d, int axes, float distance, out float t)
+        {
+            float tmin = 0, tmax = distance;
+            t = 0;
+            for (int axis = 0; axis < axes; axis++)
+            {
+                float oa = axis == 0 ? o.x : axis == 1 ? o.y : o.z;
+                float da = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
+                float lo = axis == 0 ? min.x : axis == 1 ? min.y : min.z;
+                float hi = axis == 0 ? max.x : axis == 1 ? max.y : max.z;
+                if (Math.Abs(da) < 1e-8f) { if (oa < lo || oa > hi) return false; continue; }
+                float t1 = (lo - oa) / da, t2 = (hi - oa) / da;
+                tmin = Math.Max(tmin, Math.Min(t1, t2));
+                tmax = Math.Min(tmax, Math.Max(t1, t2));
+                if (tmin > tmax) return false;
+            }
+            t = tmin;
+            return true;
+        }
     }
 
     public static class Mathf

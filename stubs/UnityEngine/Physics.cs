@@ -45,22 +45,7 @@ namespace UnityEngine
             {
                 b.Encapsulate(tr.TransformPoint(box.center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z)));
             }
-            float tmin = 0, tmax = max;
-            t = 0;
-            for (int axis = 0; axis < 3; axis++)
-            {
-                float o = axis == 0 ? ray.origin.x : axis == 1 ? ray.origin.y : ray.origin.z;
-                float d = axis == 0 ? ray.direction.x : axis == 1 ? ray.direction.y : ray.direction.z;
-                float lo = axis == 0 ? b.min.x : axis == 1 ? b.min.y : b.min.z;
-                float hi = axis == 0 ? b.max.x : axis == 1 ? b.max.y : b.max.z;
-                if (Math.Abs(d) < 1e-8f) { if (o < lo || o > hi) return false; continue; }
-                float t1 = (lo - o) / d, t2 = (hi - o) / d;
-                tmin = Math.Max(tmin, Math.Min(t1, t2));
-                tmax = Math.Min(tmax, Math.Max(t1, t2));
-                if (tmin > tmax) return false;
-            }
-            t = tmin;
-            return true;
+            return b.Slab(ray.origin, ray.direction, 3, max, out t);
         }
     }
 }

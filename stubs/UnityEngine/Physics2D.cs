@@ -147,20 +147,7 @@ namespace UnityEngine
                 t = -b - (float)Math.Sqrt(disc);
                 return t >= 0 && t <= max;
             }
-            Bounds box = c.WorldBox;
-            float tmin = 0, tmax = max;
-            for (int axis = 0; axis < 2; axis++)
-            {
-                float oa = axis == 0 ? o.x : o.y, da = axis == 0 ? d.x : d.y;
-                float lo = axis == 0 ? box.min.x : box.min.y, hi = axis == 0 ? box.max.x : box.max.y;
-                if (Math.Abs(da) < 1e-8f) { if (oa < lo || oa > hi) return false; continue; }
-                float t1 = (lo - oa) / da, t2 = (hi - oa) / da;
-                tmin = Math.Max(tmin, Math.Min(t1, t2));
-                tmax = Math.Min(tmax, Math.Max(t1, t2));
-                if (tmin > tmax) return false;
-            }
-            t = tmin;
-            return true;
+            return c.WorldBox.Slab(o, d, 2, max, out t);
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = ~0)
