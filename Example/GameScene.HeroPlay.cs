@@ -54,10 +54,10 @@ public static partial class GameScene
         return go.GetComponent<T>();
     }
 
-    /// <summary>A projectile with its kinematic body and trigger.</summary>
+    /// <summary>A projectile with its trigger (its body comes with it).</summary>
     static T Projectile<T>(string name) where T : Projectile
     {
-        GameObject go = Prefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(T));
+        GameObject go = Prefab(name, typeof(BoxCollider2D), typeof(T));
         go.GetComponent<BoxCollider2D>().isTrigger = true;
         go.GetComponent<BoxCollider2D>().size = new Vector2(0.3f, 0.3f);
         return go.GetComponent<T>();
