@@ -2,6 +2,7 @@
 // the jobs open, the prefabs ObjectPool obtains (blank art), and the game's start component.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 
@@ -64,6 +65,10 @@ public static partial class GameScene
         UICharacterSlots list = main.characterSlots = slots.GetComponent<UICharacterSlots>();
         tk2dUIScrollableArea area = slots.GetComponent<tk2dUIScrollableArea>();
         area.VisibleAreaLength = 4;
+        // The area's own box, behind the slots, takes the drags that begin between them.
+        BoxCollider box = slots.GetComponent<BoxCollider>();
+        box.center = new Vector3(0, -1.6f, 0.1f);
+        box.size = new Vector3(4, 4, 0.1f);
         area.contentContainer = Node("Content", slots);
         GameObject slot = Node("Slot", area.contentContainer);
         Box(slot, 4, 0.8f);
@@ -252,7 +257,18 @@ public static partial class GameScene
             Console.WriteLine("[" + window.name + "]");
             foreach (TMP_Text text in window.GetComponentsInChildren<TMP_Text>())
             {
-                if (text.text.Length > 0) Console.WriteLine("  " + text.transform.parent.name + "/" + text.name + ": " + text.text);
+                if (text.text.Length > 0 && text.GetComponentInParent<UIScrollEX>() == null) Console.WriteLine("  " + text.transform.parent.name + "/" + text.name + ": " + text.text);
+            }
+            // A recycling list's items as on screen, top to bottom, each at its height.
+            foreach (UIScrollEX list in window.GetComponentsInChildren<UIScrollEX>())
+            {
+                foreach (UIScrollItem item in list.GetComponentsInChildren<UIScrollItem>().OrderByDescending(i => i.transform.position.y))
+                {
+                    foreach (TMP_Text text in item.GetComponentsInChildren<TMP_Text>())
+                    {
+                        if (text.text.Length > 0) Console.WriteLine("  " + item.name + "/" + text.name + ": " + text.text + " at y " + item.transform.position.y.ToString("F1"));
+                    }
+                }
             }
             foreach (SkeletonAnimation s in window.GetComponentsInChildren<SkeletonAnimation>())
             {

@@ -122,4 +122,34 @@ public class MainMenuTests
         Engine.Frame(1 / 60f);
         Assert.True(Engine.QuitRequested);
     }
+
+    static void Touch(float x, float y, TouchPhase phase)
+    {
+        Input.SetTouch(0, new Vector2(x, y), phase);
+        Engine.Frame(1 / 60f);
+    }
+
+    [Fact]
+    public void A_touch_drag_scrolls_the_slots_and_each_slot_shows_at_the_place_of_its_index()
+    {
+        Fresh.Game();
+        Boot();
+        for (int i = 0; i < 7; i++) Character.CreateCharacter(Unit.Species.Elf, Unit.Class.Archer);
+        UI.Find<UIMain>().UpdateUI();
+        Assert.Null(GameScene.Find<UIScrollItem>("Slot6"));
+
+        Touch(640, 100, TouchPhase.Began);
+        Touch(640, 400, TouchPhase.Moved);
+        Touch(640, 400, TouchPhase.Ended);
+        Engine.Run(0.2f);
+        Assert.False(UI.Find<UIMain>().room.gameObject.activeSelf);
+        Assert.Equal("Elf Archer Lv.1", SlotText(6));
+        Assert.Equal("Empty", SlotText(7));
+        Assert.Equal(-2.4f, GameScene.Find<UIScrollItem>("Slot6").transform.position.y, 3);
+
+        Touch(640, 300, TouchPhase.Began);
+        Touch(640, 50, TouchPhase.Moved);
+        Touch(640, 50, TouchPhase.Ended);
+        for (int i = 0; i < 6; i++) Assert.Equal(-0.8f * i, GameScene.Find<UIScrollItem>("Slot" + i).transform.position.y, 3);
+    }
 }

@@ -79,14 +79,17 @@ public class UIScrollEX : MonoBehaviour
 	int _cachedGridCount = 0;
 
 	/// <summary>
-	/// Assigns the data index and lets the item refresh itself; the grid is relaid once for every
-	/// item placed.
+	/// Places the item on the line of its index, assigns the data index and lets the item refresh
+	/// itself; the grid is relaid once for every item placed.
 	/// </summary>
 	protected void customizeScrollItem(Transform contentRoot, int itemId)
 	{
 		bool isLowToHighDepthOrder = scrollArea.scrollAxes == tk2dUIScrollableArea.Axes.YAxis;
 
 		UIScrollItem uiScrollItem = contentRoot.GetComponent<UIScrollItem>();
+
+		float line = itemId / GridCount * itemStride;
+		contentRoot.localPosition = isLowToHighDepthOrder ? new Vector3(itemOriginLocalX, -line, 0f) : new Vector3(line, itemOriginLocalY, 0f);
 
 		if (grid != null)
 		{

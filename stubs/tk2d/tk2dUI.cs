@@ -54,13 +54,14 @@ public class tk2dUIItem : MonoBehaviour
 }
 
 /// <summary>Turns the touches into presses, updates and releases of the UI items under them, as seen by
-/// the UI camera; a release over the pressed item clicks it.</summary>
+/// the UI camera; a release over the pressed item clicks it. A touch that begins on a scrollable area drags it.</summary>
 public class tk2dUIManager : MonoBehaviour
 {
     static tk2dUIManager instance;
     public Camera UICamera;
     public int raycastLayerMask = ~0;
     readonly Dictionary<int, tk2dUIItem> pressed = new Dictionary<int, tk2dUIItem>();
+    readonly Dictionary<int, (tk2dUIScrollableArea area, Vector2 from)> drags = new Dictionary<int, (tk2dUIScrollableArea, Vector2)>();
 
     public static tk2dUIManager Instance
     {
@@ -89,10 +90,25 @@ public class tk2dUIManager : MonoBehaviour
             Touch t = Input.GetTouch(i);
             tk2dUITouch touch = new tk2dUITouch(t.fingerId, t.position);
             pressed.TryGetValue(t.fingerId, out tk2dUIItem item);
+            if (t.phase != TouchPhase.Began && drags.TryGetValue(t.fingerId, out var drag))
+            {
+                drags[t.fingerId] = (drag.area, t.position);
+                if (t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled) drags.Remove(t.fingerId);
+                if (drag.area.Drag(UICamera.ScreenToWorldPoint(drag.from), UICamera.ScreenToWorldPoint(t.position)) && item != null)
+                {
+                    // A drag that scrolls is no tap on what it began on.
+                    item.isPressed = false;
+                    pressed.Remove(t.fingerId);
+                    item = null;
+                }
+            }
             if (t.phase == TouchPhase.Began)
             {
                 tk2dUIItem under = ItemAt(t.position);
                 if (under != null && under.Press(touch)) pressed[t.fingerId] = under;
+                // A touch that begins on a scrollable area or on its content drags the area.
+                tk2dUIScrollableArea area = under != null ? under.GetComponentInParent<tk2dUIScrollableArea>() : null;
+                if (area != null) drags[t.fingerId] = (area, t.position);
             }
             else if (item == null)
             {
@@ -112,7 +128,8 @@ public class tk2dUIManager : MonoBehaviour
     }
 }
 
-/// <summary>Content moves with Value (0 at the start, 1 at the end) along the scroll axis.</summary>
+/// <summary>Content moves with Value (0 at the start, 1 at the end) along the scroll axis, and with a touch
+/// dragged over the area or its content.</summary>
 public class tk2dUIScrollableArea : MonoBehaviour
 {
     public enum Axes { XAxis, YAxis }
@@ -147,6 +164,18 @@ public class tk2dUIScrollableArea : MonoBehaviour
             Move();
             OnScroll?.Invoke(this);
         }
+    }
+
+    /// <summary>The content follows a drag between two world points along the axis, within its ends;
+    /// true when that scrolled it.</summary>
+    public bool Drag(Vector3 from, Vector3 to)
+    {
+        Vector3 moved = transform.InverseTransformPoint(to) - transform.InverseTransformPoint(from);
+        float range = contentLength - visibleAreaLength;
+        if (range <= 0) return false;
+        float before = percent;
+        Value = Mathf.Clamp01(percent + (scrollAxes == Axes.YAxis ? moved.y : -moved.x) / range);
+        return percent != before;
     }
 
     void Move()
