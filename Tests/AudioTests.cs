@@ -33,22 +33,10 @@ public class AudioTests
     {
         string folder = Fresh.Start(typeof(Audio));
         PlayerPrefs.SetFloat("Music", 0.4f);
-        GameObject go = Scene.Object("Music");
-        UISound sound = go.AddComponent<UISound>();
-        sound.KEY = "Music";
-        GameObject bar = Scene.Object("Bar", go);
-        tk2dUIScrollbar scrollbar = bar.AddComponent<tk2dUIScrollbar>();
-        scrollbar.highlightProgressBar = bar.AddComponent<tk2dUIProgressBar>();
-        scrollbar.thumbTransform = Scene.Object("Thumb", bar).transform;
-        sound.sliderBackground = bar;
-        sound.sliderProgress = Scene.Object("Progress", bar);
-        Scene.Box(sound.sliderProgress, 2, 0.2f);
-        sound.disabledSprite = Scene.Object("Muted", go).AddComponent<tk2dSprite>();
-        tk2dUIItem button = go.AddComponent<tk2dUIItem>();
-        button.sendMessageTarget = go;
-        button.SendMessageOnClickMethodName = "onClick";
-        go.SetActive(true);
-        bar.SetActive(true);
+        UISound sound = Slider("Music");
+        GameObject go = sound.gameObject;
+        tk2dUIScrollbar scrollbar = sound.sliderBackground.GetComponent<tk2dUIScrollbar>();
+        tk2dUIItem button = go.GetComponent<tk2dUIItem>();
 
         Engine.Frame(1 / 60f);
         Assert.Equal(0.4f, scrollbar.highlightProgressBar.Value);
@@ -74,5 +62,43 @@ public class AudioTests
         Engine.Frame(1 / 60f);
         button.SimulateClick();
         Assert.Equal(1f, MasterAudio.PlaylistMasterVolume);
+    }
+
+    [Fact]
+    public void The_volume_slider_thumb_follows_the_bar()
+    {
+        Fresh.Start(typeof(Audio));
+        UISound sound = Slider("Sound");
+        tk2dUIScrollbar scrollbar = sound.sliderBackground.GetComponent<tk2dUIScrollbar>();
+        Engine.Frame(1 / 60f);
+        Assert.Equal(2f, scrollbar.thumbTransform.position.x, 3);
+
+        scrollbar.highlightProgressBar.Value = 0.4f;
+        Engine.Frame(1 / 60f);
+        Assert.Equal(0.8f, scrollbar.thumbTransform.position.x, 3);
+    }
+
+    /// <summary>A volume slider as a scene holds it: a 2-wide bar from x 0 that the progress bar scales, its
+    /// thumb, the muted sprite and the mute button.</summary>
+    static UISound Slider(string key)
+    {
+        GameObject go = Scene.Object(key);
+        UISound sound = go.AddComponent<UISound>();
+        sound.KEY = key;
+        GameObject bar = Scene.Object("Bar", go);
+        tk2dUIScrollbar scrollbar = bar.AddComponent<tk2dUIScrollbar>();
+        scrollbar.highlightProgressBar = bar.AddComponent<tk2dUIProgressBar>();
+        scrollbar.thumbTransform = Scene.Object("Thumb", bar).transform;
+        sound.sliderBackground = bar;
+        sound.sliderProgress = Scene.Object("Progress", bar);
+        sound.sliderProgress.AddComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(1, 0, 0), new Vector3(2, 0.2f, 0));
+        scrollbar.highlightProgressBar.scalableBar = sound.sliderProgress.transform;
+        sound.disabledSprite = Scene.Object("Muted", go).AddComponent<tk2dSprite>();
+        tk2dUIItem button = go.AddComponent<tk2dUIItem>();
+        button.sendMessageTarget = go;
+        button.SendMessageOnClickMethodName = "onClick";
+        go.SetActive(true);
+        bar.SetActive(true);
+        return sound;
     }
 }

@@ -111,11 +111,5 @@ public class UnitPhysics : MonoBehaviour
 
     public virtual void jump(float value)
     {
-        if (CanJump)
-        {
-            rigidbody2D.velocity = new Vector2(rigidbody2D.velocity.x, value);
-            IsGround = false;
-            jumpCount++;
-        }
     }
 }

@@ -11,8 +11,8 @@ namespace DG.Tweening
     public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, OutExpo, InOutBack }
     public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum PathMode { Full3D, Sidescroller2D }
+    public enum RotateMode { Fast }
 
     public class Tween
     {

@@ -31,7 +31,6 @@ namespace GoogleMobileAds.Android
         protected virtual void onAdOpened() { listener.FireAdOpened(); }
         void onAdClosing() { listener.FireAdClosing(); }
         void onAdClosed() { listener.FireAdClosed(); }
-        void onAdLeftApplication() { listener.FireAdLeftApplication(); }
     }
 
     internal class AndroidBannerClient : AndroidAdClient, IGoogleMobileAdsBannerClient

@@ -6,8 +6,8 @@ using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Api
 {
-    public enum AdPosition { Top, Bottom }
-    public enum Gender { Unknown, Male, Female }
+    public enum AdPosition { Top }
+    public enum Gender { Male }
 
     public class AdSize
     {
@@ -46,7 +46,6 @@ namespace GoogleMobileAds.Api
         void IAdListener.FireAdOpened() { AdOpened?.Invoke(this, EventArgs.Empty); }
         void IAdListener.FireAdClosing() { AdClosing?.Invoke(this, EventArgs.Empty); }
         void IAdListener.FireAdClosed() { AdClosed?.Invoke(this, EventArgs.Empty); }
-        void IAdListener.FireAdLeftApplication() { AdLeftApplication?.Invoke(this, EventArgs.Empty); }
     }
 
     public class BannerView : AdEvents

@@ -10,7 +10,6 @@ namespace GoogleMobileAds.Common
         void FireAdOpened();
         void FireAdClosing();
         void FireAdClosed();
-        void FireAdLeftApplication();
     }
 
     public interface IGoogleMobileAdsBannerClient

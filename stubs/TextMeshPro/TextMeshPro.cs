@@ -5,7 +5,7 @@ using UnityEngine;
 namespace TMPro
 {
     [Flags]
-    public enum FontStyles { Normal = 0, Bold = 1, Italic = 2, Underline = 4 }
+    public enum FontStyles { Normal = 0, Bold = 1, Underline = 4 }
 
     public class TMP_Text : MonoBehaviour
     {

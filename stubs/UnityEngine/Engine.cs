@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop (UnityEngine): the host calls Engine.Frame / Engine.Run; messages,
-// coroutines, destruction and Instantiate's cloning live here too.
+// coroutines and Instantiate's cloning live here too.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -157,40 +157,6 @@ namespace UnityEngine
             if (b.enabled) Wake(b); else Sleep(b);
         }
 
-        internal static void Destroy(Object o)
-        {
-            if (o == null) return;
-            if (o is GameObject go)
-            {
-                foreach (Transform child in go.transform.children.ToArray()) Destroy(child.go);
-                foreach (Component c in go.components.ToArray()) DestroyComponent(c);
-                if (go.transform.parentT != null) go.transform.parentT.children.Remove(go.transform);
-                go.destroyed = true;
-                objects.Remove(go);
-            }
-            else if (o is Transform t)
-            {
-                Destroy(t.go);
-            }
-            else if (o is Component comp)
-            {
-                DestroyComponent(comp);
-                comp.go.components.Remove(comp);
-            }
-            else
-            {
-                o.destroyed = true;
-            }
-        }
-
-        static void DestroyComponent(Component c)
-        {
-            Sleep(c);
-            if (c is Behaviour b && b.awoken) Messages.Call(b, "OnDestroy");
-            if (c is MonoBehaviour m) StopCoroutines(m, x => true);
-            c.destroyed = true;
-        }
-
         internal static void Send(GameObject go, string method, object value, bool hasValue, SendMessageOptions options)
         {
             bool received = false;
@@ -217,7 +183,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+            Coroutine c = new Coroutine { owner = owner, methodName = methodName };
             if (routine == null) { c.done = true; return c; }
             c.stack.Push(routine);
             coroutines.Add(c);

@@ -48,7 +48,6 @@ namespace UnityEngine
 
         /// <summary>Blocks until the answer is in, so the coroutine resumes on the next frame.</summary>
         public override bool keepWaiting { get { request.Wait(); return false; } }
-        public bool isDone => request.IsCompleted;
         public string error { get { request.Wait(); return failure; } }
         public string text { get { request.Wait(); return request.Result; } }
 

@@ -32,9 +32,6 @@ namespace UnityEngine
         public override int GetHashCode() => id;
         public override string ToString() => name + " (" + GetType().Name + ")";
 
-        public static void Destroy(Object o) { Engine.Destroy(o); }
-        public static void DestroyImmediate(Object o) { Engine.Destroy(o); }
-
         /// <summary>There is one scene and it is never unloaded, so every object already survives.</summary>
         public static void DontDestroyOnLoad(Object target) { }
 
@@ -61,17 +58,8 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T o = (T)Cloner.Clone(original, null, false);
-            Transform t = o is GameObject g ? g.transform : ((Component)(Object)o).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return o;
-        }
     }
 
     public sealed class GameObject : Object
@@ -82,7 +70,6 @@ namespace UnityEngine
         public int layer;
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             objName = name;
@@ -128,10 +115,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
-                }
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             }
             Component c = AddRaw(type);
             if (activeInHierarchy) Engine.Wake(c);
@@ -144,14 +128,6 @@ namespace UnityEngine
             foreach (Component c in components)
             {
                 if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            }
-            return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && c.GetType().Name == type) return c;
             }
             return null;
         }
@@ -214,11 +190,8 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go.transform;
-        public string tag { get => go.tag; set => go.tag = value; }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -229,8 +202,6 @@ namespace UnityEngine
         public Collider2D collider2D => go.GetComponent<Collider2D>();
         public Rigidbody2D rigidbody2D => go.GetComponent<Rigidbody2D>();
 
-        public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             go.SendMessage(methodName, value, options);
@@ -252,7 +223,6 @@ namespace UnityEngine
                 if (go != null && go.activeInHierarchy) Engine.EnabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -267,8 +237,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
     }
 
@@ -277,7 +245,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitingFor;

@@ -13,8 +13,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
     }
 
     public static class Physics
@@ -30,7 +28,7 @@ namespace UnityEngine
                 {
                     if (!box.enabled || !Hit(box, ray, maxDistance, out float t) || t >= best) continue;
                     best = t;
-                    hitInfo = new RaycastHit { collider = box, point = ray.origin + ray.direction * t, distance = t };
+                    hitInfo = new RaycastHit { collider = box };
                 }
             }
             return hitInfo.collider != null;

@@ -59,7 +59,6 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 s = transform.lossyScale;
                 Bounds b = new Bounds(transform.TransformPoint(offset), Vector3.zero);
                 Vector2 h = size * 0.5f;
                 b.Encapsulate(transform.TransformPoint(offset + new Vector2(-h.x, -h.y)));

@@ -46,7 +46,6 @@ namespace UnityEngine
     /// <summary>An orthographic camera looking along +z, unrotated; the screen is Screen.width x height.</summary>
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>

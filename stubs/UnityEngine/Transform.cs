@@ -52,7 +52,6 @@ namespace UnityEngine
         public void Translate(float x, float y, float z) { position += rotation * new Vector3(x, y, z); }
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root => parentT == null ? this : parentT.root;
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)

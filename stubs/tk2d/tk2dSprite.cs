@@ -26,7 +26,6 @@ public class tk2dBaseSprite : MonoBehaviour
         return id;
     }
 
-    public void SetSprite(int newSpriteId) { spriteId = newSpriteId; }
     public void SetSprite(string spriteName) { spriteId = GetSpriteIdByName(spriteName); }
 
     /// <summary>The sprite's box in its own space.</summary>

@@ -159,10 +159,24 @@ public class tk2dUIScrollableArea : MonoBehaviour
     }
 }
 
+/// <summary>Value (0 to 1) scales the bar's x.</summary>
 public class tk2dUIProgressBar : MonoBehaviour
 {
+    public Transform scalableBar;
     [SerializeField] float percent;
-    public float Value { get => percent; set => percent = Mathf.Clamp01(value); }
+
+    public float Value
+    {
+        get => percent;
+        set
+        {
+            percent = Mathf.Clamp01(value);
+            if (scalableBar == null) return;
+            Vector3 scale = scalableBar.localScale;
+            scale.x = percent;
+            scalableBar.localScale = scale;
+        }
+    }
 }
 
 public class tk2dUIScrollbar : MonoBehaviour
