@@ -46,7 +46,7 @@ public class GameDataTests
         Fresh.Start(typeof(WorldInfo), typeof(UnitInfo));
         WorldInfo.Init();
 
-        Assert.Equal(4, WorldInfo.Count);
+        Assert.Equal(5, WorldInfo.Count);
         WorldInfo.Waves world = WorldInfo.Get("0-2");
         Assert.Equal("Map1", world.mapName);
         Assert.Equal(0.1f, world.difficult.HPPerWave);

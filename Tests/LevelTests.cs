@@ -126,4 +126,21 @@ public class LevelTests
         Assert.False(first.gameObject.activeSelf);
         Assert.True(first.Right <= -12);
     }
+
+    [Fact]
+    public void Level_1_2_once_0_2_is_cleared_opens_its_drop_list_and_starts()
+    {
+        Game.Boot();
+        LevelManager.SetScore(2, 3);
+        UI.Find<UIMain>().showRoom();
+        Engine.Run(0.3f);
+        Game.Click("Dungeon");
+        Game.Click("1-2");
+        UIDropItemSprite[] drops = UI.Find<UIDungeonDetail>().dropItemScroll.contentContainer.GetComponentsInChildren<UIDropItemSprite>();
+        Assert.Equal(new[] { "Power Ring", "Lucky Ring", "Genie" }, drops.Select(d => d.nameText.text));
+        Game.Click("Start");
+        Engine.Run(1);
+        Assert.Equal("1-2", GameMap.LevelName);
+        Assert.Contains("CrawlZombie", Monsters().Select(m => m.name));
+    }
 }

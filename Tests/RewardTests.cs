@@ -158,4 +158,20 @@ public class RewardTests
         option.hide();
         Assert.False(GameMap.Pause);
     }
+
+    [Fact]
+    public void J25_gold_and_exp_gained_before_dying_are_kept_after_town_and_a_restart()
+    {
+        PlayerBase hero = Game.Play("0-1");
+        Inventory.Gold += 70;
+        hero.addEXP(hero.NextEXP);
+        Die(hero);
+        Engine.Run(1.6f);
+        Game.Click("ToTown");
+
+        Fresh.Restart(typeof(Character), typeof(Inventory), typeof(DB));
+        Character.Load();
+        Inventory.Load();
+        Assert.Equal((2, 70), (Character.Get(0).Level, Inventory.Gold));
+    }
 }

@@ -227,4 +227,13 @@ public class ShopTests
         Assert.Equal(FontStyles.Normal, stat.strLabel.fontStyle);
         Assert.Equal(FontStyles.Bold | FontStyles.Underline, stat.wizLabel.fontStyle);
     }
+
+    [Fact]
+    public void J22_an_elf_sees_the_elf_only_ring_in_the_ring_shop()
+    {
+        Room(Unit.Species.Elf, Unit.Class.Gunner, 0);
+        Click("Shop");
+        Click("Ring");
+        Assert.Equal(new[] { "Power Ring", "Lucky Ring" }, Names<UIShopListItem>(UI.Find<UIShop>(), e => e.name));
+    }
 }

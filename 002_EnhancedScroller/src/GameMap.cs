@@ -200,10 +200,13 @@ public static class GameMap
     }
 
     /// <summary>
-    /// Ends the level: everything of it goes back to the pool, and the game is no longer paused.
+    /// Ends the level: the character and the inventory write their gains into DB for the caller to
+    /// save, everything of the level goes back to the pool, and the game is no longer paused.
     /// </summary>
     public static void Clear()
     {
+        Character.Save();
+        Inventory.Save();
         if (Current != null)
         {
             Current.StopAllCoroutines();

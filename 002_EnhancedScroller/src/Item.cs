@@ -179,8 +179,8 @@ public static class Item
     }
 
     /// <summary>
-    /// Items of that slot that the class may use and the shop sells (a price above 0), in catalogue
-    /// order.
+    /// Items of that slot that the class and the current character's species may use and the shop
+    /// sells (a price above 0), in catalogue order.
     /// </summary>
     public static List<Data> GetShopItemsForClass(Unit.Class Class, Slot slot)
     {
@@ -191,7 +191,7 @@ public static class Item
         List<Data> list = new List<Data>();
         foreach (Data data in _data.Values)
         {
-            if (data.Slot == slot && 0 < data.Price && data.canEquip((int)Class, 0))
+            if (data.Slot == slot && 0 < data.Price && data.canEquip((int)Class, Character.Current.Species))
             {
                 list.Add(data);
             }
