@@ -236,7 +236,7 @@ public static partial class GameScene
             PlayerBase p = GameMap.Player;
             Console.WriteLine("level " + GameMap.LevelName + (GameMap.Pause ? " (paused)" : "") + ": " + p.name + " Lv." + p.Level + " HP " + (int)p.HP + "/" + (int)p.MaxHP
                 + " MP " + (int)p.MP + "/" + (int)p.MaxMP + " EXP " + p.EXP + " at " + p.transform.position.x.ToString("F1") + ", gold " + Inventory.Gold
-                + ", " + p.EquiptedWeapon.name + " bullets " + p.EquiptedWeapon.Durability + (p.buff.has(Buff.Haste) ? ", Haste" : ""));
+                + ", " + p.EquiptedWeapon.name + " bullets " + p.EquiptedWeapon.Durability + string.Concat(Array.ConvertAll(Array.FindAll(Enum.GetValues<Buff>(), p.buff.has), b => ", " + b)));
             foreach (Unit u in UnityEngine.Object.FindObjectsOfType<Unit>())
             {
                 if (u != p) Console.WriteLine("  " + u.name + " HP " + (int)u.HP + "/" + (int)u.MaxHP + " at " + u.transform.position.x.ToString("F1"));

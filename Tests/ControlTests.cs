@@ -165,4 +165,20 @@ public class ControlTests
         Assert.False(GameMap.IsPlaying || GameMap.Pause);
         Assert.IsType<UIMain>(UI.TopWindow);
     }
+
+    [Fact]
+    public void The_sweep_finds_a_monster_30_degrees_above_the_aim()
+    {
+        PlayerBase hero = Play();
+        hero.MP = 0;
+        JoystickCircle circle = UI.Find<UIJoystick>().circle;
+        Vector3 sent = Vector3.zero;
+        circle.OnDown += v => sent = v;
+        Vector3 aim = hero.weaponBone.position;
+        // The finger points 30 degrees below the level line on which the zombie's body stands.
+        Game.Spawn<Monster>("Zombie", aim.x + 3).transform.SetWorldY(aim.y - 0.7f);
+
+        Touch(1149, 160, TouchPhase.Began);
+        Assert.InRange(aim.y + 3 * sent.y / sent.x, aim.y - 0.7f, aim.y + 1.4f);
+    }
 }

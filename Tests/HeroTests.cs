@@ -230,6 +230,54 @@ public class WeaponTests
         Engine.Run(0.5f);
         Assert.Equal(98, zombie.HP);
     }
+
+    [Fact]
+    public void An_archer_out_of_arrows_does_not_shoot_until_reloaded()
+    {
+        PlayerBase archer = MonsterTests.Quiet(Unit.Class.Archer);
+        Monster zombie = Target("Zombie", 3, 100);
+        archer.EquiptedWeapon.Durability = 0;
+        archer.attackOrPunch(Vector2.right);
+        Assert.Null(Object.FindObjectOfType<Arrow>());
+        UI.Find<UITop>().onClickReload(null);
+        archer.attackOrPunch(Vector2.right);
+        Engine.Run(0.4f);
+        Assert.Equal(100 - archer.Damage, zombie.HP, 3);
+    }
+
+    [Fact]
+    public void Flames_and_shurikens_in_the_air_when_the_weapon_is_swapped_still_hit()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Arm(hero, Item.Code.FlameShot);
+        Monster burnt = Target("Zombie", 1.2f);
+        hero.attackOrPunch(Vector2.right);
+        Arm(hero, Item.Code.AWP);
+        Engine.Run(0.5f);
+        Assert.True(burnt.HP < 30);
+
+        PlayerBase thief = MonsterTests.Quiet(Unit.Class.Thief);
+        Arm(thief, Item.Code.Icicle);
+        Monster zombie = Target("Zombie", 3, 100);
+        float damage = thief.Damage;
+        thief.attackOrPunch(Vector2.right);
+        Engine.Run(0.1f);
+        Arm(thief, Item.Code.Shuriken);
+        Engine.Run(0.5f);
+        Assert.Equal(100 - 2 * damage, zombie.HP, 0);
+    }
+
+    [Fact]
+    public void A_held_minigun_keeps_spinning_and_plays_its_finish_sound_once_when_released()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        WeaponBase miniGun = Arm(hero, Item.Code.MiniGun);
+        Hold(hero, 2);
+        Assert.True(miniGun.Durability < miniGun.MaxDurability - 10);
+        Assert.DoesNotContain(MasterAudio.Played, s => s.name == "MiniGunFinish");
+        Engine.Run(0.5f);
+        Assert.Single(MasterAudio.Played, s => s.name == "MiniGunFinish");
+    }
 }
 
 public class SkillTests
@@ -285,5 +333,18 @@ public class SkillTests
         Assert.False(hero.buff.has(Buff.Invisible));
 
         Assert.Equal(2, hero.doSkill(Skill.Code.Meteor).transform.position.x);
+    }
+
+    [Fact]
+    public void Bleeding_hits_once_a_second_for_its_duration_then_comes_off()
+    {
+        MonsterTests.Quiet(Unit.Class.Thief);
+        Monster zombie = WeaponTests.Target("Zombie", 5);
+        zombie.buff.add(Buff.Bleeding, 9, 3);
+        Engine.Run(1.05f);
+        Assert.Equal(27, zombie.HP, 3);
+        Engine.Run(2);
+        Assert.Equal(21, zombie.HP, 3);
+        Assert.False(zombie.buff.has(Buff.Bleeding));
     }
 }

@@ -172,14 +172,19 @@ public static class Extensions
     }
 
     /// <summary>
-    /// The first collider on the mask that overlaps this box, the box itself excluded.
+    /// The first collider on the mask that overlaps this box, turned as it is, from its local -x
+    /// end on, the box itself excluded: a sliver of the box's height swept along it covers it.
     /// </summary>
     public static RaycastHit2D Cast(this BoxCollider2D box, int mask)
     {
-        Bounds b = box.bounds;
-        foreach (RaycastHit2D hit in Physics2D.RaycastAll(new Vector2(b.min.x, b.center.y), Vector2.right, b.size.x, mask))
+        Transform t = box.transform;
+        Vector2 start = t.TransformPoint(box.offset - new Vector2(box.size.x / 2, 0));
+        Vector2 along = (Vector2)t.TransformPoint(box.offset + new Vector2(box.size.x / 2, 0)) - start;
+        Vector2 across = (Vector2)t.TransformPoint(box.offset + new Vector2(-box.size.x / 2, box.size.y)) - start;
+        float angle = Mathf.Atan2(along.y, along.x) * 180f / Mathf.PI;
+        foreach (RaycastHit2D hit in Physics2D.BoxCastAll(start, new Vector2(0.01f, across.magnitude), angle, along, along.magnitude, mask))
         {
-            if (hit.collider != box && hit.collider.bounds.min.y <= b.max.y && b.min.y <= hit.collider.bounds.max.y)
+            if (hit.collider != box)
             {
                 return hit;
             }

@@ -1,18 +1,16 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The buffs on a unit, with their durations and options. While it holds buffs it follows the
-/// engine's frames (Engine.Tick) to run them out; once empty, or once its owner is destroyed, it
-/// lets go of the frames again.
+/// The buffs on a unit, with their durations and options. Each buff runs out in a coroutine on its
+/// owner, which ends with the buff, or with the owner's object when that is put away or destroyed.
 /// </summary>
 public class CachedBuff
 {
     public Unit owner;
 
     readonly Dictionary<Buff, BuffBase> buffs = new Dictionary<Buff, BuffBase>();
-    readonly List<BuffBase> updating = new List<BuffBase>();
-    bool ticking;
 
     /// <summary>
     /// The option summed over the buffs on the unit; 0 when none sets it.
@@ -47,12 +45,7 @@ public class CachedBuff
         b.Value = value;
         b.duration = duration;
         buffs[buff] = b;
-
-        if (!ticking)
-        {
-            ticking = true;
-            Engine.Tick += update;
-        }
+        owner.StartCoroutine(run(b));
 
         owner.OnAttachBuff(buff);
         return b;
@@ -84,34 +77,18 @@ public class CachedBuff
     }
 
     /// <summary>
-    /// One frame of dt seconds for every buff; buffs whose time is up come off. A buff taken off
-    /// or replaced during the frame (a bleeding hit may kill the owner, who then drops them all)
-    /// is not run further.
+    /// Runs the buff a frame at a time until its time is up. A buff taken off or replaced meanwhile
+    /// (a bleeding hit may kill the owner, who then drops them all) is not run further.
     /// </summary>
-    void update(float dt)
+    IEnumerator run(BuffBase b)
     {
-        // A destroyed owner, or one whose object was destroyed, has nothing left to run buffs on.
-        if (owner == null || owner.gameObject == null)
+        while (get(b.buff) == b)
         {
-            buffs.Clear();
-        }
-
-        updating.Clear();
-        updating.AddRange(buffs.Values);
-        for (int i = 0; i < updating.Count; i++)
-        {
-            BuffBase b = updating[i];
-            if (get(b.buff) == b && b.update(dt, owner) && get(b.buff) == b)
+            yield return null;
+            if (get(b.buff) == b && b.update(Time.deltaTime, owner) && get(b.buff) == b)
             {
                 buffs.Remove(b.buff);
             }
-        }
-        updating.Clear();
-
-        if (buffs.Count == 0)
-        {
-            ticking = false;
-            Engine.Tick -= update;
         }
     }
 }

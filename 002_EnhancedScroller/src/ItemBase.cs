@@ -50,8 +50,8 @@ public class ItemBase : MonoBehaviour, IPoolItem
     }
 
     /// <summary>
-    /// The unit holding the item; set by whoever equips it and dropped when the item goes back to
-    /// the pool.
+    /// The unit holding the item; set by whoever equips it, and kept when the item goes back to the
+    /// pool.
     /// </summary>
     public Unit Owner
     {
@@ -98,11 +98,11 @@ public class ItemBase : MonoBehaviour, IPoolItem
     }
 
     /// <summary>
-    /// An item back in the pool belongs to no one.
+    /// An item back in the pool keeps its owner: what a swapped-out weapon fired may still be in
+    /// the air and call back into it. Whoever equips it next sets the owner anew.
     /// </summary>
     public virtual void OnReleasePoolItem()
     {
-        owner = null;
     }
 
     /// <summary>

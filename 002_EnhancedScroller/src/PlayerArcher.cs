@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Archer hero: shoots the equipped bow when its delay is over.
+/// Archer hero: shoots the equipped bow while it has arrows and its delay is over.
 /// </summary>
 public class PlayerArcher : PlayerBase
 {
@@ -9,7 +9,7 @@ public class PlayerArcher : PlayerBase
     {
         state.Aiming = true;
         Bow bow = EquiptedWeapon.GetComponent<Bow>();
-        if (0 < bow.LeftDelay || state.Attacking)
+        if (0 < bow.LeftDelay || state.Attacking || bow.Durability <= 0)
         {
             return;
         }

@@ -150,6 +150,38 @@ namespace UnityEngine
             return c.WorldBox.Slab(o, d, 2, max, out t);
         }
 
+        /// <summary>Every collider that the box of that size and angle (degrees) meets when moved from
+        /// origin along direction, nearest first; the point is the collider's (as a world box) nearest
+        /// to the box's centre then.</summary>
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = ~0)
+        {
+            List<RaycastHit2D> hits = new List<RaycastHit2D>();
+            Vector2 d = direction.normalized;
+            double a = angle * Math.PI / 180;
+            Vector2 u = new Vector2((float)Math.Cos(a), (float)Math.Sin(a)), v = new Vector2(-u.y, u.x);
+            foreach (Collider2D c in Colliders(layerMask))
+            {
+                // Along each separating axis (the world's two, the box's two) the gap closes and opens
+                // at two times; the box touches the collider while no axis has a gap.
+                Bounds b = c.WorldBox;
+                float tmin = 0, tmax = distance;
+                foreach (Vector2 n in new[] { Vector2.right, Vector2.up, u, v })
+                {
+                    float r = Math.Abs(u.x * n.x + u.y * n.y) * size.x / 2 + Math.Abs(v.x * n.x + v.y * n.y) * size.y / 2
+                        + Math.Abs(n.x) * b.extents.x + Math.Abs(n.y) * b.extents.y;
+                    float gap = (b.center.x - origin.x) * n.x + (b.center.y - origin.y) * n.y, speed = d.x * n.x + d.y * n.y;
+                    if (Math.Abs(speed) < 1e-8f) { if (Math.Abs(gap) > r) tmin = float.PositiveInfinity; continue; }
+                    tmin = Math.Max(tmin, Math.Min((gap - r) / speed, (gap + r) / speed));
+                    tmax = Math.Min(tmax, Math.Max((gap - r) / speed, (gap + r) / speed));
+                }
+                if (tmin > tmax) continue;
+                Vector2 at = origin + d * tmin;
+                hits.Add(new RaycastHit2D { collider = c, point = new Vector2(Mathf.Clamp(at.x, b.min.x, b.max.x), Mathf.Clamp(at.y, b.min.y, b.max.y)), distance = tmin });
+            }
+            hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+            return hits.ToArray();
+        }
+
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = ~0)
         {
             foreach (Collider2D c in Colliders(layerMask)) if (c.Overlaps(point, radius)) return c;
