@@ -239,7 +239,8 @@ public static partial class GameScene
                 + ", " + p.EquiptedWeapon.name + " bullets " + p.EquiptedWeapon.Durability + (p.buff.has(Buff.Haste) ? ", Haste" : ""));
             foreach (Unit u in UnityEngine.Object.FindObjectsOfType<Unit>())
             {
-                if (u != p) Console.WriteLine("  " + u.name + " HP " + (int)u.HP + "/" + (int)u.MaxHP + " at " + u.transform.position.x.ToString("F1"));
+                if (u != p) Console.WriteLine("  " + u.name + " HP " + (int)u.HP + "/" + (int)u.MaxHP + " at " + u.transform.position.x.ToString("F1")
+                    + (u.Direction.x < 0 ? " facing left" : " facing right") + (u.GetComponent<SkeletonAnimation>().IsPlaying("Run") ? ", running" : ""));
             }
             foreach (FieldItemBase f in UnityEngine.Object.FindObjectsOfType<FieldItemBase>())
             {

@@ -82,6 +82,20 @@ public class HeroTests
         Assert.Contains(Object.FindObjectsOfType<UIHudText>(), t => t.GetComponent<TMPro.TextMeshPro>().text == "MISS");
         Assert.Equal(110, hero.HP);
     }
+
+    [Fact]
+    public void J16_a_dead_hero_lies_still_where_it_lands_without_walking()
+    {
+        PlayerBase hero = MonsterTests.Quiet();
+        hero.takeDamage(Game.Hit(hero, hero, 10000));
+        int played = MasterAudio.Played.Count;
+        Engine.Run(1.5f);
+        float x = hero.transform.position.x;
+        Engine.Run(1);
+        Assert.True(hero.IsGround);
+        Assert.Equal(x, hero.transform.position.x);
+        Assert.DoesNotContain(MasterAudio.Played.Skip(played), v => v.name == "Walk");
+    }
 }
 
 public class WeaponTests

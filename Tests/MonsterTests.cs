@@ -87,4 +87,33 @@ public class MonsterTests
         Assert.True(speed > 2.3f, "dash at three times the speed");
         Assert.True(top > 2, "jump attack above the hero");
     }
+
+    [Fact]
+    public void Monsters_face_the_way_they_walk()
+    {
+        Quiet();
+        Monster right = Game.Spawn<Monster>("Zombie", 6), left = Game.Spawn<Monster>("Zombie", -6);
+        Engine.Run(1);
+        Assert.True(right.rigidbody2D.velocity.x < 0 && right.Direction == UnitPhysics.Left);
+        Assert.True(left.rigidbody2D.velocity.x > 0 && left.Direction == UnitPhysics.Right);
+    }
+
+    [Fact]
+    public void A_zombie_runs_now_and_then_and_holds_still_while_paused()
+    {
+        Quiet();
+        Monster zombie = Game.Spawn<Monster>("Zombie", 18);
+        Unit.Stat info = UnitInfo.GetInfo(Unit.Code.Zombie);
+        float speed = 0;
+        for (int i = 0; i < 420; i++)
+        {
+            Engine.Frame(1 / 60f);
+            speed = Mathf.Max(speed, -zombie.rigidbody2D.velocity.x);
+        }
+        Assert.Equal(info.Speed * Mathf.Max(info.RunSpeed, 2), speed, 3);
+        GameMap.Pause = true;
+        float x = zombie.transform.position.x;
+        Engine.Run(7);
+        Assert.Equal(x, zombie.transform.position.x);
+    }
 }

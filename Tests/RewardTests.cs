@@ -158,4 +158,17 @@ public class RewardTests
         option.hide();
         Assert.False(GameMap.Pause);
     }
+
+    [Fact]
+    public void Three_monsters_hitting_the_hero_as_it_dies_end_the_game_once()
+    {
+        PlayerBase hero = MonsterTests.Quiet();
+        PlayerBase.DodgePerStat = 0;
+        hero.HP = 1;
+        int sent = UnityAnalytics.Sent.Count;
+        for (int i = 0; i < 3; i++) Game.Spawn<Monster>("Zombie", 0);
+        Engine.Run(0.5f);
+        Assert.Equal(0, hero.HP);
+        Assert.Single(UnityAnalytics.Sent.Skip(sent), s => s.Key == "GameOver");
+    }
 }

@@ -206,7 +206,7 @@ public class Monster : Unit
     {   
         while(true)
         {
-            if(GameMap.Pause)
+            while(GameMap.Pause)
             {
                 yield return null;
             }

@@ -824,7 +824,7 @@ public class PlayerBase : Unit {
 	
 	protected override void OnGround() {
 		base.OnGround();
-		if (spineAnimation.AnimationName != null && spineAnimation.AnimationName.Equals("Die")) {
+		if (spineAnimation.IsPlaying("Die")) {
 			spineAnimation.timeScale = 1f;
 			rigidbody2D.velocity = Vector2.zero;
 		} else if (rigidbody2D.velocity.x != 0f) {

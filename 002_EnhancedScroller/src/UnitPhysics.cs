@@ -69,10 +69,16 @@ public class UnitPhysics : MonoBehaviour
 
     /// <summary>
     /// Keeps a falling body from going through the ground: it lands on the map's ground (y 0 without a
-    /// map), and a body on the ground follows it until it walks off an edge.
+    /// map), and a body on the ground follows it until it walks off an edge. The unit faces the way it
+    /// moves, except while knocked back.
     /// </summary>
     protected virtual void FixedUpdate()
     {
+        float speed = rigidbody2D.velocity.x;
+        if (speed != 0 && (speed < 0) != (Direction.x < 0) && (state == null || !state.KnockBacking))
+        {
+            Direction = speed < 0 ? Left : Right;
+        }
         if (!UseGravity)
         {
             return;

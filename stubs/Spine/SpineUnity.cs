@@ -73,13 +73,6 @@ public class SkeletonAnimation : SkeletonRenderer
     public Spine.AnimationState state;
     public float timeScale = 1;
 
-    /// <summary>The animation on track 0.</summary>
-    public string AnimationName
-    {
-        get { TrackEntry e = state?.GetCurrent(0); return e?.Animation.Name; }
-        set { state.SetAnimation(0, value, true); }
-    }
-
     public override void Reset()
     {
         state = new Spine.AnimationState(skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData() : new SkeletonData());

@@ -156,7 +156,8 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A fixed step: bodies move, then trigger messages go out.</summary>
+        /// <summary>A fixed step: bodies move, then trigger messages go out, none to a collider disabled or
+        /// deactivated by an earlier message; an exception in a message is logged.</summary>
         static void Step(float dt)
         {
             foreach (GameObject go in Engine.Live())
@@ -180,7 +181,7 @@ namespace UnityEngine
                     if (a.Overlaps(b)) now.Add((a, b));
                 }
             }
-            foreach ((Collider2D a, Collider2D b) in now) Notify(a, b, touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+            foreach ((Collider2D a, Collider2D b) in now) if (a.isActiveAndEnabled && b.isActiveAndEnabled) Notify(a, b, touching.Contains((a, b)) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach ((Collider2D a, Collider2D b) in touching)
             {
                 if (!now.Contains((a, b)) && a != null && b != null) Notify(a, b, "OnTriggerExit2D");
@@ -197,9 +198,16 @@ namespace UnityEngine
 
         static void Tell(Collider2D self, Collider2D other, string message)
         {
-            self.go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
-            Rigidbody2D body = self.attachedRigidbody;
-            if (body != null && body.go != self.go) body.go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            try
+            {
+                self.go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+                Rigidbody2D body = self.attachedRigidbody;
+                if (body != null && body.go != self.go) body.go.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
         }
     }
 }
