@@ -223,6 +223,7 @@ namespace UnityEngine
                 if (go != null && go.activeInHierarchy) Engine.EnabledChanged(this);
             }
         }
+        public bool isActiveAndEnabled => m_Enabled && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
