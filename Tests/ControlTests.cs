@@ -62,21 +62,6 @@ public class ControlTests
     }
 
     [Fact]
-    public void With_no_monster_on_the_aim_line_the_circle_points_the_knob_at_the_first_monster_the_sweep_finds()
-    {
-        PlayerBase hero = Play();
-        hero.MP = 0;
-        JoystickCircle circle = UI.Find<UIJoystick>().circle;
-        Vector3 sent = Vector3.zero;
-        circle.OnDown += v => sent = v;
-        // The zombie, head included, reaches 2.1 up at 8 right: the finger's line, rising 0.36 a unit, passes over it.
-        Game.Spawn<Monster>("Zombie", 8);
-
-        Touch(1127, 217, TouchPhase.Began);
-        Assert.InRange(hero.weaponBone.position.y + 8 * sent.y / sent.x, 0, 2.1f);
-    }
-
-    [Fact]
     public void The_move_pad_and_arrow_keys_move_stop_and_jump_on_a_second_press_the_same_way_within_a_quarter_second()
     {
         PlayerBase hero = Play();
@@ -167,7 +152,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void The_sweep_finds_a_monster_30_degrees_above_the_aim()
+    public void With_no_monster_on_the_aim_line_the_circle_points_the_knob_at_a_monster_30_degrees_off_that_the_sweep_finds()
     {
         PlayerBase hero = Play();
         hero.MP = 0;
