@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in's API (GoogleMobileAds.Api), an ad service: banner and
 // interstitial ads raise the plug-in's events as their clients report them.
 using System;
-using System.Collections.Generic;
 using GoogleMobileAds.Common;
 
 namespace GoogleMobileAds.Api
@@ -18,14 +17,11 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public readonly List<string> Keywords = new List<string>();
-        public Gender Gender;
-
         public class Builder
         {
             readonly AdRequest request = new AdRequest();
-            public Builder AddKeyword(string keyword) { request.Keywords.Add(keyword); return this; }
-            public Builder SetGender(Gender gender) { request.Gender = gender; return this; }
+            public Builder AddKeyword(string keyword) { return this; }
+            public Builder SetGender(Gender gender) { return this; }
             public AdRequest Build() => request;
         }
     }

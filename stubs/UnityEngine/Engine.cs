@@ -339,7 +339,7 @@ namespace UnityEngine
             if (parent == null)
             {
                 t.localPosition = src.transform.position;
-                t.localRotation = src.transform.rotation;
+                t.rotation = src.transform.rotation;
             }
             else
             {

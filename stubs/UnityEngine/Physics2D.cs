@@ -47,8 +47,6 @@ namespace UnityEngine
             Bounds a = WorldBox, b = other.WorldBox;
             return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y;
         }
-
-        public Bounds bounds => WorldBox;
     }
 
     public class BoxCollider2D : Collider2D

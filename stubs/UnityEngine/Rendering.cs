@@ -11,7 +11,7 @@ namespace UnityEngine
         public string sortingLayerName = "Default";
         public int sortingOrder;
 
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
+        public bool enabled => m_Enabled;
 
         /// <summary>The world box around the eight corners of the local box.</summary>
         public Bounds bounds

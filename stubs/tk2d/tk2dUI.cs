@@ -6,9 +6,8 @@ using UnityEngine;
 
 public class tk2dUITouch
 {
-    public int fingerId;
     public Vector2 position;
-    public tk2dUITouch(int fingerId, Vector2 position) { this.fingerId = fingerId; this.position = position; }
+    public tk2dUITouch(Vector2 position) { this.position = position; }
 }
 
 /// <summary>A pressable item: a release while pressed clicks it, which sends its click method to its target.</summary>
@@ -48,7 +47,7 @@ public class tk2dUIItem : MonoBehaviour
     /// <summary>A press and a release on the spot.</summary>
     public void SimulateClick()
     {
-        Press(new tk2dUITouch(0, touchedPosition));
+        Press(new tk2dUITouch(touchedPosition));
         Release();
     }
 }
@@ -88,7 +87,7 @@ public class tk2dUIManager : MonoBehaviour
         for (int i = 0; i < Input.touchCount; i++)
         {
             Touch t = Input.GetTouch(i);
-            tk2dUITouch touch = new tk2dUITouch(t.fingerId, t.position);
+            tk2dUITouch touch = new tk2dUITouch(t.position);
             pressed.TryGetValue(t.fingerId, out tk2dUIItem item);
             if (t.phase != TouchPhase.Began && drags.TryGetValue(t.fingerId, out var drag))
             {
