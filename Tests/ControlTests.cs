@@ -65,6 +65,8 @@ public class ControlTests
     public void The_move_pad_and_arrow_keys_move_stop_and_jump_on_a_second_press_the_same_way_within_a_quarter_second()
     {
         PlayerBase hero = Play();
+        Vector3 dash = Vector3.zero;
+        JoystickMove.OnDash += d => dash = d;
         Touch(300, 110, TouchPhase.Began);
         Engine.Run(0.3f);
         Assert.True(hero.rigidbody2D.velocity.x > 0 && hero.transform.position.x > 0.5f);
@@ -74,6 +76,7 @@ public class ControlTests
         Touch(100, 110, TouchPhase.Ended);
         Touch(100, 110, TouchPhase.Began);
         Assert.False(hero.IsGround);
+        Assert.Equal(Vector3.left, dash);
         Touch(100, 110, TouchPhase.Ended);
         Engine.Run(2);
         Assert.True(hero.IsGround);
@@ -113,6 +116,15 @@ public class ControlTests
         Assert.False(Aiming(hero));
         Engine.Run(0.05f);
         Assert.True(Aiming(hero));
+
+        // A finger that begins at the left while the slot is held does not take the aim.
+        Touch(1200, 420, TouchPhase.Ended, 3);
+        Engine.Run(1);
+        aims.Clear();
+        Touch(1200, 420, TouchPhase.Began, 3);
+        Touch(340, 560, TouchPhase.Began, 2);
+        Engine.Run(0.1f);
+        Assert.True(aims[0].x > 0);
     }
 
     [Fact]

@@ -168,6 +168,11 @@ public class JoystickMove : MonoBehaviour
         {
             isRightDown = false;
         }
+        else if (isRightDown)
+        {
+            isDowning = true;
+            downDirection = Vector3.right;
+        }
 
         if (Input.GetKeyDown(KeyCode.LeftArrow))
         {
@@ -192,6 +197,11 @@ public class JoystickMove : MonoBehaviour
         {
             isLeftDown = false;
         }
+        else if (isLeftDown)
+        {
+            isDowning = true;
+            downDirection = Vector3.left;
+        }
 
         // With no key held and no tracked touch this frame, the pad is treated as released and the
         // direction cleared.
@@ -208,7 +218,7 @@ public class JoystickMove : MonoBehaviour
         if (doubleTouch)
         {
             if (OnDash != null)
-                OnDash(downDirection);
+                OnDash(lastDownDirection);
         }
 
         // Moving on a Began frame uses downDirection, which the touch branch leaves at zero; only

@@ -110,8 +110,12 @@ public class JoystickScreenTouch : MonoBehaviour
 
         if (touchedSkillButton != null && touchedSkillButtonTime >= RetouchTime)
         {
-            // Uses the last touch in the loop, which may not be the finger that held the skill
-            // button.
+            // Aims at the finger that held the skill button.
+            for (int i = 0; i < Input.touchCount; i++)
+            {
+                if (Input.GetTouch(i).fingerId == fingerID)
+                    touch = Input.GetTouch(i);
+            }
             if (OnDown != null)
                 OnDown(screenToGamePosition(touch.position));
             touchedSkillButton = null;

@@ -78,8 +78,8 @@ public class JoystickSkillButton : tk2dUIItem
         {
             float left = GameMap.Player.skill.getLeftCoolDown(code);
             float cool = GameMap.Player.skill.getCoolDown(code);
-            // Fill grows from 0 to 1 as cooldown ends; a zero cooldown divides by zero.
-            coolDown.Value = (cool - left) / cool;
+            // Fill grows from 0 to 1 as cooldown ends; a zero cooldown shows full.
+            coolDown.Value = cool > 0 ? (cool - left) / cool : 1;
 
             yield return null;
             // Refreshes every second frame.

@@ -22,7 +22,7 @@ public class UIJoystick : UIBase
 
     void Start()
     {
-        // Static events on JoystickMove and JoystickScreenTouch are never unsubscribed here.
+        // Static events on JoystickMove and JoystickScreenTouch are unsubscribed in OnDestroy.
         circle.OnDown += onCircleDown;
         circle.OnUp += onCircleUp;
         circle.OnMove += onCircleMove;
@@ -34,6 +34,16 @@ public class UIJoystick : UIBase
 
         JoystickScreenTouch.OnDown += onScreenDown;
         JoystickScreenTouch.OnUp += onScreenUp;
+    }
+
+    void OnDestroy()
+    {
+        JoystickMove.OnMove -= onMove;
+        JoystickMove.OnStop -= onStop;
+        JoystickMove.OnDash -= onDash;
+
+        JoystickScreenTouch.OnDown -= onScreenDown;
+        JoystickScreenTouch.OnUp -= onScreenUp;
     }
 
     public UIJoystick show()
