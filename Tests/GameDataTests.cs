@@ -41,6 +41,20 @@ public class GameDataTests
     }
 
     [Fact]
+    public void Cold_and_poison_mastery_load_as_two_skills()
+    {
+        Fresh.Start(typeof(Skill), typeof(UnitInfo));
+        TextAsset skills = new TextAsset();
+        typeof(TextAsset).GetProperty("text").SetValue(skills, """
+            {"Wizard.Passive": {"ColdMastery": {"MaxLevel": 10, "RequireSpecies": [], "BaseValue": 0, "Value/Level": 0.05},
+              "PoisonMastery": {"MaxLevel": 5, "RequireSpecies": [], "BaseValue": 0, "Value/Level": 0.1}}}
+            """);
+        Resources.Register("Jsons/ClassSkill", skills);
+        SkillInfo.Init();
+        Assert.Equal((10, 5), (Skill.GetMaxLevel(Unit.Class.Wizard, Human, Code.ColdMastery), Skill.GetMaxLevel(Unit.Class.Wizard, Human, Code.PoisonMastery)));
+    }
+
+    [Fact]
     public void Worlds_load_waves_rewards_overrides_and_drops()
     {
         Fresh.Start(typeof(WorldInfo), typeof(UnitInfo));

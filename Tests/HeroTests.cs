@@ -282,6 +282,45 @@ public class WeaponTests
     }
 
     [Fact]
+    public void Bare_hands_punch_an_arrow_keeps_its_own_hit_call_and_shurikens_spin()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        Character.Current.equip((int)ItemSlot.Type.Weapon1Hand, new ItemSlot { Code = (int)Item.Code.Hand, Count = 1, Level = 1 });
+        hero.linkData(Character.Current, false);
+        hero.attackOrPunch(Vector2.right);
+        Assert.True(hero.GetComponent<SkeletonAnimation>().IsPlaying("Punch"));
+
+        PlayerBase archer = MonsterTests.Quiet(Unit.Class.Archer);
+        Monster zombie = Target("Zombie", 3, 100);
+        Unit hit = null;
+        archer.lookAtDirection(Vector2.right);
+        archer.EquiptedWeapon.GetComponent<Bow>().fire("Arrow", null, 1, (unit, damage) => hit = unit);
+        Engine.Run(0.4f);
+        Assert.Same(zombie, hit);
+        Assert.Equal(100, zombie.HP);
+
+        PlayerBase thief = MonsterTests.Quiet(Unit.Class.Thief);
+        thief.attackOrPunch(Vector2.right);
+        Engine.Run(0.1f);
+        Assert.All(Object.FindObjectsOfType<ShurikenObject>(), s => Assert.InRange(s.transform.eulerAngles.z % 360, 30, 330));
+    }
+
+    [Fact]
+    public void A_shotgun_damage_option_raises_the_shotguns_damage_and_not_the_rifles()
+    {
+        PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
+        foreach (Item.Code code in new[] { Item.Code.ShotGun, Item.Code.AWP })
+        {
+            Arm(hero, code);
+            float plain = hero.Damage;
+            code.GetData().Options.addOption(Option.ShotGunDamage, 0.5f, 0);
+            hero.linkData(Character.Current, false);
+            Assert.Equal(code == Item.Code.ShotGun ? plain * 1.5f : plain, hero.Damage, 3);
+        }
+        Fresh.Restart(typeof(Item));
+    }
+
+    [Fact]
     public void A_held_minigun_keeps_spinning_and_plays_its_finish_sound_once_when_released()
     {
         PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);

@@ -105,7 +105,8 @@ public class Bow : WeaponBase {
 		arrow.velocity = Direction * 15f;
 		arrow.transform.SetParent(null);
 
-		arrow.OnHitMonster = onHitMonster;
+		if ( null == arrow.OnHitMonster )
+			arrow.OnHitMonster = onHitMonster;
 	}
 
 	protected override void onHitMonster( Unit unit, Damage damage ) {

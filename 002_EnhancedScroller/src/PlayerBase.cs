@@ -422,10 +422,10 @@ public class PlayerBase : Unit {
 				attackDamage *= 1f + skill[Skill.Code.PistolMastery].TotalValue + skill[Skill.Code.GunDamage].TotalValue;
 				break;
 			case Item.Type.ShotGun:
-				attackDamage *= 1f + skill[Skill.Code.RifleMastery].TotalValue + skill[Skill.Code.GunDamage].TotalValue;
+				attackDamage *= 1f + skill[Skill.Code.RifleMastery].TotalValue + skill[Skill.Code.GunDamage].TotalValue + item[Option.ShotGunDamage];
 				break;
 			case Item.Type.Rifle:
-				attackDamage *= 1f + skill[Skill.Code.RifleMastery].TotalValue + skill[Skill.Code.GunDamage].TotalValue + item[Option.ShotGunDamage];
+				attackDamage *= 1f + skill[Skill.Code.RifleMastery].TotalValue + skill[Skill.Code.GunDamage].TotalValue;
 				break;
 			case Item.Type.Staff:
 			case Item.Type.Wand:
@@ -443,7 +443,7 @@ public class PlayerBase : Unit {
 		case Element.Lightning: return item[Option.LightningDamage] + skill[Skill.Code.LightningMastery].TotalValue;
 		case Element.Physics: return item[Option.PhysicsDamage];
 		case Element.Ice: return item[Option.ColdDamage] + skill[Skill.Code.ColdMastery].TotalValue;
-		case Element.Poison: return item[Option.PoisonDamage] + skill[Skill.Code.ColdMastery].TotalValue;
+		case Element.Poison: return item[Option.PoisonDamage] + skill[Skill.Code.PoisonMastery].TotalValue;
 		}
 		return 0f;
 	}
@@ -635,6 +635,7 @@ public class PlayerBase : Unit {
 	#region Attack
 	public void attackOrPunch(Vector2 direction) {
 		if (EquiptedWeapon.IsHand) {
+			punch(direction);
 		} else {
 			attack(direction);
 		}

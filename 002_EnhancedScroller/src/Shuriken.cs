@@ -82,7 +82,7 @@ public class Shuriken : WeaponBase {
 		if ( canSpin( code ) ) {
 			Vector3 angle = shuriken.transform.localEulerAngles;
 			angle.z = 360 * ( Player.Direction.x < 0 ? -1 : 1 );
-			shuriken.transform.DORotate( angle, 0.25f ).SetLoops(-1).SetId(shuriken.gameObject);
+			shuriken.transform.DORotate( angle, 0.25f, RotateMode.FastBeyond360 ).SetLoops(-1).SetId(shuriken.gameObject);
 			shuriken.shurikenSprite.transform.SetRotationZ( 0 );
 			shuriken.isLookAtVelocity = false;
 		} else {

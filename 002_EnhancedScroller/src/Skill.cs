@@ -383,10 +383,11 @@ public static partial class Skill
 			}
             else if (type.Equals("Active") )
             {
-                // The error is logged, but the lookup below still throws for an unknown code.
+                // An unknown code is logged and skipped, as above.
                 if(_activeSkill.ContainsKey(code) == false)
                 {
                     Log.Error("Could not find active skill : " + code);
+                    continue;
                 }
 
                 var options = _activeSkill[code].options;
@@ -552,11 +553,7 @@ public static partial class Skill
         FireMastery = 302,
         ColdMastery = 303,
         LightningMastery = 304,
-        /// <summary>
-        /// PoisonMastery uses the same number as ColdMastery, so the two values are equal as enum
-        /// members.
-        /// </summary>
-        PoisonMastery = 303,
+        PoisonMastery = 305,
         #endregion
 
         #region Warrior

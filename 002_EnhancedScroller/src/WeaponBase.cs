@@ -41,13 +41,13 @@ public class WeaponBase : ItemBase {
 	}
 
 	/// <summary>
-	/// Direction is the aim's local +X axis in world space, so it follows aim rotation and flipped
-	/// scale.
+	/// Direction is the aim's local +X axis in world space (the weapon's own without an aim), so it
+	/// follows aim rotation and flipped scale.
 	/// </summary>
 	public Vector2 Direction {
 		get {
-			Vector3 pointInFront = aim.TransformPoint(aimNextPosition);
-			Vector3 vectorToFront = pointInFront - aim.position;
+			Vector3 pointInFront = ( null != aim ? aim : transform ).TransformPoint(aimNextPosition);
+			Vector3 vectorToFront = pointInFront - Aim;
 			Vector3 dir = vectorToFront/vectorToFront.magnitude;
 			return dir.normalized;
 		}

@@ -12,7 +12,7 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo }
     public enum PathType { Linear, CatmullRom }
     public enum PathMode { Full3D, Sidescroller2D }
-    public enum RotateMode { Fast }
+    public enum RotateMode { Fast, FastBeyond360 }
 
     public class Tween
     {
@@ -172,9 +172,23 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration) =>
             Vector(target, duration, () => target.localEulerAngles, v => target.localEulerAngles = v, endValue);
 
-        /// <summary>Turns the euler angles straight from the current ones to endValue.</summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast) =>
-            Vector(target, duration, () => target.eulerAngles, v => target.eulerAngles = v, endValue);
+        static float Short(float angle) => angle - 360 * (float)Math.Round(angle / 360);
+
+        /// <summary>Turns the euler angles from the current ones to endValue: Fast the short way round on each axis
+        /// (so a whole turn is none), FastBeyond360 straight there.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        {
+            Vector3 from = Vector3.zero, change = Vector3.zero;
+            return DOTween.Add(duration, () =>
+            {
+                from = target.eulerAngles;
+                change = endValue - from;
+                if (mode == RotateMode.Fast) change = new Vector3(Short(change.x), Short(change.y), Short(change.z));
+            }, p =>
+            {
+                if (target != null) target.eulerAngles = from + change * p;
+            });
+        }
 
         /// <summary>Moves through the waypoints from the current position along a Catmull-Rom curve.</summary>
         public static Tweener DOPath(this Transform target, Vector3[] path, float duration, PathType pathType = PathType.Linear,
