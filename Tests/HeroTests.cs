@@ -91,6 +91,7 @@ public class HeroTests
         int played = MasterAudio.Played.Count;
         Engine.Run(1.5f);
         float x = hero.transform.position.x;
+        hero.takeDamage(Game.Hit(hero, hero, 10));
         Engine.Run(1);
         Assert.True(hero.IsGround);
         Assert.Equal(x, hero.transform.position.x);
@@ -311,6 +312,11 @@ public class SkillTests
         Assert.Equal(3 * (1 + hero.skill[Skill.Code.Haste][Option.Speed]), hero.SpeedAbility, 3);
         Engine.Run(0.1f);
         Assert.InRange(button.coolDown.Value, 0, 0.01f);
+        float left = hero.skill.getLeftCoolDown(Skill.Code.Haste);
+        GameMap.Pause = true;
+        Engine.Run(1);
+        Assert.Equal(left, hero.skill.getLeftCoolDown(Skill.Code.Haste));
+        GameMap.Pause = false;
         float mp = hero.MP;
         Game.Click("0");
         Assert.Equal(mp, hero.MP);

@@ -28,6 +28,8 @@ public class MonsterTests
         Assert.True(zombie.state.KnockBacking);
         Engine.Frame(1 / 60f);
         Assert.True(zombie.rigidbody2D.velocity.x > 0);
+        zombie.knockBack(0);
+        Assert.False(zombie.state.KnockBacking);
         Assert.Equal(2, zombie.takeDamage(Game.Hit(hero, zombie, 4, "Armour")));
         zombie.buff.add(Buff.Undead, 5);
         Assert.Equal(0, zombie.takeDamage(Game.Hit(hero, zombie, 5)));
@@ -41,6 +43,7 @@ public class MonsterTests
         hero.HP = 50;
         zombie.takeDamage(Game.Hit(hero, zombie, 100));
         Assert.Equal(52, hero.HP);
+        zombie.takeDamage(Game.Hit(hero, zombie, 100)); // hit again when dead: no second death
         Assert.Equal(5, hero.EXP);
         Assert.Equal(new[] { 1, 1, 10 }, Object.FindObjectsOfType<Gold>().Select(g => g.Value).OrderBy(v => v));
         Assert.Equal(Item.Code.PowerRing, Object.FindObjectOfType<FieldItem>().Code);
@@ -115,5 +118,10 @@ public class MonsterTests
         float x = zombie.transform.position.x;
         Engine.Run(7);
         Assert.Equal(x, zombie.transform.position.x);
+        GameMap.Pause = false;
+        Monster late = Game.Spawn<Monster>("Zombie", -6);
+        GameMap.Pause = true;
+        Engine.Run(1);
+        Assert.Equal(-6, late.transform.position.x);
     }
 }

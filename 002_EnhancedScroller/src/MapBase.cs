@@ -23,7 +23,8 @@ public class MapBase : MonoBehaviour, IPoolItem
 	private void Awake()
     {
         AwakePoolItem();
-        this.backgroundCameraOriginPosition = backgroundCamera.position;
+        if (backgroundCamera != null)
+            this.backgroundCameraOriginPosition = backgroundCamera.position;
     }
 
     public void AwakePoolItem()

@@ -212,8 +212,12 @@ public class Monster : Unit
             }
 
             // Cooldowns are counted down with Time.deltaTime after each frame yield, so they
-            // advance in real frame time.
+            // advance in real frame time; a pause that began during the yield skips the frame.
             yield return null;
+            if (GameMap.Pause)
+            {
+                continue;
+            }
 
             _leftRunCoolTime -= Time.deltaTime;
             _leftDashCoolTime -= Time.deltaTime;
@@ -274,7 +278,7 @@ public class Monster : Unit
 
         // EXP goes only to an attacker still alive, and only once this hit has killed or started
         // killing this monster.
-        if (0 < damage.attacker.HP && (_isDying || 0 >= HP))
+        if (0 < damage.attacker.HP && 0 < value && (_isDying || 0 >= HP))
         {
             damage.attacker.addEXP(stat.EXP);
         }

@@ -350,11 +350,13 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
     {
         while (true)
         {
-            // Cooldowns freeze while the map is paused and resume on the next frame after unpause.
+            // Cooldowns freeze while the map is paused, also when the pause began during the
+            // frame's yield, and resume on the next frame after unpause.
             while (GameMap.Pause)
                 yield return null;
             yield return null;
-            skill.reduceCoolDown(Time.deltaTime, true);
+            if (!GameMap.Pause)
+                skill.reduceCoolDown(Time.deltaTime, true);
         }
     }
 
@@ -813,8 +815,8 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
         if (shadow == null)
         {
             Transform findShadow = transform.FindChild("Shadow");
-            // createShadow runs only while shadow is null. An owned shadow is hidden rather than
-            // nulled on release, so it is kept across pool reuse.
+            // createShadow runs only while shadow is null. An owned shadow is hidden and nulled on
+            // release, so it is found and shown again on pool reuse.
             if(findShadow != null)
             {
                 isOwnShadow = true;
@@ -847,6 +849,7 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
         else
         {
             shadow.Alpha = 0;
+            shadow = null;
         }
     }
 
@@ -1012,10 +1015,10 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
             finalDamage = HP;
         }
 
-        // The HP setter clamps at 0 and sets _isDying, so die() runs here on the killing hit.
-        // die() sets _isDying again and is not guarded against a second call.
+        // The HP setter clamps at 0 and sets _isDying, so die() runs here on the killing hit only:
+        // a unit already at 0 HP takes 0 damage and does not die again.
         HP -= finalDamage;
-        if (HP <= 0)
+        if (0 < finalDamage && HP <= 0)
         {
             die();
         }
@@ -1059,9 +1062,9 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
     public virtual void knockBack(float meter)
     {
         // A running knockback is killed without its OnComplete, so KnockBacking stays true until
-        // the new tween ends. When meter is 0 it stays true and nothing clears it.
+        // the new tween ends. When meter is 0 it is completed instead, which clears KnockBacking.
         if (tweenKnockBack != null && tweenKnockBack.IsPlaying())
-            tweenKnockBack.Kill();
+            tweenKnockBack.Kill(meter == 0);
 
         if (meter != 0)
         {
