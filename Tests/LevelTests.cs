@@ -36,6 +36,19 @@ public class LevelTests
     }
 
     [Fact]
+    public void A_rule_met_by_any_one_level_still_asks_for_its_items_and_character()
+    {
+        Fresh.Start(typeof(LevelManager), typeof(GameData), typeof(DB));
+        LevelManager.Load();
+        int either = LevelManager.StringToLevel("1-2");
+        LevelManager.GetRequire(either).itemList.Add(new RequireItem { code = Item.Code.Genie, count = 1 });
+        LevelManager.SetScore(2, 3);
+        Assert.True(LevelManager.IsUnlock(either, item => true, c => true));
+        Assert.False(LevelManager.IsUnlock(either, item => item.code != Item.Code.Genie));
+        Assert.False(LevelManager.IsUnlock(either, null, c => c.level <= -1));
+    }
+
+    [Fact]
     public void A_level_runs_its_waves_pauses_and_is_cleared_once_its_monsters_are_dead()
     {
         PlayerBase hero = Game.Play("0-1");

@@ -60,7 +60,7 @@ public class MainMenuTests
         Assert.Equal("Choose a class", create.title.text);
         Assert.Equal(0.4f, create.grid.spacing.x);
         Assert.True(GameScene.Find<tk2dUIItem>("Warrior") != null);
-        Key(KeyCode.Space);
+        Key(KeyCode.Escape);
         Assert.Equal(UISpeciesList.Step.Specie, create.list.step);
         Key(KeyCode.Escape);
         Assert.False(create.gameObject.activeSelf);

@@ -74,6 +74,21 @@ public class RewardTests
     }
 
     [Fact]
+    public void Only_one_chest_opens_per_choice_and_one_more_needs_a_watched_video()
+    {
+        ClearLevel(Game.Play("0-1"));
+        UIReward window = Assert.IsType<UIReward>(UI.TopWindow);
+        string[] Chests() => window.chestList.transform.Cast<Transform>().Select(c => c.name).OrderBy(n => n).ToArray();
+        Game.Click("closed");
+        Game.Click("closed");
+        Assert.Equal(new[] { "closed", "opened" }, Chests());
+        Advertisement.nextResult = ShowResult.Skipped;
+        try { Game.Click("OneMore"); } finally { Advertisement.nextResult = ShowResult.Finished; }
+        Game.Click("closed");
+        Assert.Equal(new[] { "closed", "opened" }, Chests());
+    }
+
+    [Fact]
     public void Rewards_without_items_complete_at_once_and_others_are_padded_with_gold_on_a_copy()
     {
         Game.Boot();

@@ -60,7 +60,7 @@ public class ShopTests
         UIItemDetail detail = UI.Find<UIItemDetail>();
         Assert.Equal("Revolver", detail.title.text);
         Assert.Equal("$ 100", detail.buyButton.price.text);
-        Assert.False(detail.sellButton.activeSelf);
+        Assert.False(detail.sellButton.activeSelf || detail.upgradeButton.gameObject.activeSelf);
         Click("Buy");
         Assert.False(detail.gameObject.activeSelf);
         Assert.Equal("2900", UI.Find<UIGold>().gold.text);

@@ -57,19 +57,22 @@ public static class LevelManager
         // 레벨중 하나만 만족해도 ok
         if (info.levelORlevel)
         {
-            // With levelORlevel set, reaching the required score on any one listed level unlocks
-            // it; otherwise every listed level must reach its score.
+            // With levelORlevel set, reaching the required score on any one listed level is enough;
+            // otherwise every listed level must reach its score. The item and character rules
+            // below apply either way.
+            bool anyLevel = false;
             for (int i = 0; i < info.levelList.Count; i++)
             {
                 // level 보다 높은 점수면 언락
                 if (_data[info.levelList[i].level] >= info.levelList[i].score)
-                    return true;
+                    anyLevel = true;
             }
-            return false;
+            if (!anyLevel)
+                return false;
         }
 
         // 모든 레벨 언락 조건 체크
-        for (int i = 0; i < info.levelList.Count; i++)
+        for (int i = 0; i < info.levelList.Count && !info.levelORlevel; i++)
         {
             if (_data[info.levelList[i].level] < info.levelList[i].score)
                 return false;

@@ -16,13 +16,12 @@ public class UICreateCharacter : UIWindow
 
 	public override void onKeyDown(KeyCode keyCode)
 	{
-		// On the class step, any key (not only Escape) goes back to the species list instead of
-		// closing the window.
+		// On the class step, Escape goes back to the species list instead of closing the window.
 		if(list.step == UISpeciesList.Step.Specie)
 		{
 			base.onKeyDown (keyCode);
 		}
-		else if(list.step == UISpeciesList.Step.Class)
+		else if(list.step == UISpeciesList.Step.Class && keyCode == KeyCode.Escape)
 		{
 			list.showSpecies();
 			Audio.Play("Cancel");

@@ -237,7 +237,7 @@ public class UIItemDetail : UIWindow
 		if(isShopItem) buyButton.set(itemData.Price);
 		
 		upgradeObject.Enable();
-		upgradeButton.SetActive(!isMax);
+		upgradeButton.SetActive(!isMax && playersItem != null);
 		maxText.SetActive(isMax);
 		
 		Current.code			= (int)itemData.Code;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
+using UnityEngine.Advertisements;
 
 /// <summary>
 /// After a level, shows closed chests that each reveal a random reward.
@@ -12,6 +13,7 @@ public class UIReward : UIWindow
 
     System.Action onComplete;
     Reward<Item.Code> rewards;
+    bool canOpen;
 
     protected override void onShow()
     {
@@ -22,6 +24,7 @@ public class UIReward : UIWindow
     {
         this.onComplete = onCompleteChoose;
         oneMoreButton.SetActive(false);
+        canOpen = true;
 
         var level = LevelManager.StringToLevel(levelName);
         bool hasItem = false;
@@ -94,8 +97,10 @@ public class UIReward : UIWindow
 
     void onClickChest(tk2dUIItem item)
     {
-        // Opened chests ignore clicks, so each draws at most one reward.
-        if (item.name.Equals("opened")) return;
+        // Opened chests ignore clicks, so each draws at most one reward, and only one chest opens
+        // per choice: the first, then one after each watched video.
+        if (item.name.Equals("opened") || !canOpen) return;
+        canOpen = false;
 
         // The reward is drawn on click, not tied to a chest's position.
         var selecteditem = rewards.chooseAndRemove();
@@ -113,7 +118,15 @@ public class UIReward : UIWindow
 
     void onClickOneMore(tk2dUIItem item)
     {
-        showSuffle();
+        // Only a fully watched video reshuffles the closed chests and lets one more open.
+        ADManager.ShowVideoAD((result) =>
+        {
+            if (result == ShowResult.Finished)
+            {
+                canOpen = true;
+                showSuffle();
+            }
+        });
         oneMoreButton.SetActive(false);
     }
 

@@ -167,9 +167,13 @@ public static class WorldInfo
 
         for (int i = 0; i < v1.Length; i++)
         {
-            // Only logs when CoolTime is shorter than Wave; the indexing below still reads v3[i].
-            if (v3.Length <= i)
+            // Entries past the end of a shorter CoolTime, GenCount, GenCount/T or Delay array are
+            // logged and skipped.
+            if (v3.Length <= i || v2.Length <= i || v2_4.Length <= i || v4.Length <= i)
+            {
                 Log.Text("Overflow Level's wave :" + worldName);
+                break;
+            }
 
             MonsterGenInfo monsterInfo = new MonsterGenInfo();
 
@@ -378,7 +382,7 @@ public static class WorldInfo
         {
             get
             {
-                if (waveIndex < this.Count)
+                if (0 <= waveIndex && waveIndex < this.Count)
                     return this.waves[waveIndex];
 
                 return EmptyWave;
