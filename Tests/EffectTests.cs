@@ -71,4 +71,21 @@ public class EffectTests
         Assert.Equal(2, MasterAudio.Played.Count);
         Assert.True(effect.particle.isPlaying);
     }
+
+    [Fact]
+    public void A_nested_sorting_group_numbers_after_the_orders_taken_and_the_outer_group_goes_on_after_it()
+    {
+        Fresh.Start();
+        GameObject root = Scene.Object("Group");
+        UISortingGroup group = root.AddComponent<UISortingGroup>();
+        MeshRenderer r0 = root.AddComponent<MeshRenderer>();
+        GameObject inner = Scene.Object("Inner", root);
+        inner.AddComponent<UISortingGroup>();
+        MeshRenderer ri = inner.AddComponent<MeshRenderer>(), ri1 = Scene.Object("I1", inner).AddComponent<MeshRenderer>();
+        MeshRenderer rb = Scene.Object("B", root).AddComponent<MeshRenderer>();
+
+        group.setSortingIndex("UI", 10);
+
+        Assert.Equal(new[] { 11, 12, 13, 14 }, new[] { r0.sortingOrder, ri.sortingOrder, ri1.sortingOrder, rb.sortingOrder });
+    }
 }

@@ -36,4 +36,31 @@ public class LocalizeTests
             Application.systemLanguage = SystemLanguage.English;
         }
     }
+
+    [Fact]
+    public void A_term_missing_in_the_device_language_or_a_table_without_English_still_reads()
+    {
+        Fresh.Start(typeof(Localize));
+        Application.systemLanguage = SystemLanguage.Korean;
+        try
+        {
+            Localize.Clear();
+            Localize.AddLanguage("Korean");
+            Localize.AddTerm(0, "Pause", "Pause");
+            Assert.Equal("Pause", Localize.Get("Pause"));
+
+            Fresh.Start(typeof(Localize));
+            Resources.Register("Localize", new LocalizeDataAsset());
+            Localize.OpenData();
+            Localize.AddLanguage("Korean");
+            Localize.AddTerm(0, "Hello", "Annyeong");
+            Localize.AddTerm(0, "Bye", "");
+            Assert.Equal("Annyeong", Localize.Get("Hello"));
+            Assert.Equal("", Localize.Get("Bye"));
+        }
+        finally
+        {
+            Application.systemLanguage = SystemLanguage.English;
+        }
+    }
 }

@@ -104,4 +104,49 @@ public class ScrollTests
         five.GetComponent<tk2dUIItem>().SimulateClick();
         Assert.Equal(new[] { 5 }, listener.clicked);
     }
+
+    [Fact]
+    public void UIScroll_on_the_x_axis_fills_each_column_downwards()
+    {
+        UIScroll scroll = Scroll(tk2dUIScrollableArea.Axes.XAxis, 2);
+        UIGroup a = scroll.addItem(), b = scroll.addItem(), c = scroll.addItem();
+        Assert.True(new Vector3(0, 1, 0) == a.transform.localPosition);
+        Assert.True(new Vector3(0, -1.2f, 0) == b.transform.localPosition);
+        Assert.True(new Vector3(1.1f, 1, 0) == c.transform.localPosition);
+    }
+
+    [Fact]
+    public void UIScrollEX_with_a_grid_clones_every_column_and_counts_a_partial_row_whole()
+    {
+        Fresh.Start();
+        GameObject go = Scene.Object("List");
+        UIScrollEX list = go.AddComponent<UIScrollEX>();
+        go.AddComponent<UIGrid>();
+        go.GetComponent<BoxCollider>().size = new Vector3(6, 3, 0);
+        tk2dUIScrollableArea area = go.GetComponent<tk2dUIScrollableArea>();
+        area.contentContainer = Scene.Object("Content", go);
+        area.contentContainer.SetActive(true);
+        area.VisibleAreaLength = 3;
+        GameObject item = Scene.Object("Cell", area.contentContainer);
+        list.templete = item.AddComponent<UIScrollItem>();
+        Scene.Box(item, 2, 1);
+        item.SetActive(true);
+        list.pooling = true;
+        go.SetActive(true);
+
+        int Shown()
+        {
+            int shown = 0;
+            foreach (Transform cell in area.contentContainer.transform) if (cell.gameObject.activeSelf) shown++;
+            return shown;
+        }
+        list.setItemCount(10); // three columns: rows of 3, 3, 3 and 1
+        Assert.Equal(10, Shown());
+        Assert.Equal(4, area.ContentLength, 3);
+
+        area.Value = 1; // scrolled to the end, then fewer items than fill the area
+        list.setItemCount(2);
+        Assert.Equal(2, Shown());
+        Assert.Equal(0, area.Value);
+    }
 }

@@ -250,6 +250,11 @@ public class ADManager : MonoBehaviour
     #region Banner
     public static void CreateBanner()
     {
+        // The banner made before (init's, with the default ID) is destroyed before its replacement.
+        if (self.banner != null)
+        {
+            self.banner.Destroy();
+        }
         self.banner = new BannerView(BannerID, AdSize.Banner, AdPosition.Top);
 		
         // Called when an ad request has successfully loaded.

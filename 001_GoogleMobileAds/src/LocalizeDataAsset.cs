@@ -42,9 +42,9 @@ public class LocalizeDataAsset : ScriptableObject {
         if (systemIndex == -1) systemIndex = defaultIndex;
         _cachedTerms.Clear();
         for (int i = 0; i < terms.Count; i++) {
-            string str = terms [i].values [systemIndex];
-            // An empty translation in the device language falls back to English.
-            if (string.IsNullOrEmpty (str)) {
+            string str = 0 <= systemIndex && systemIndex < terms [i].values.Count ? terms [i].values [systemIndex] : string.Empty;
+            // An empty or missing translation in the device language falls back to English, if there is one.
+            if (string.IsNullOrEmpty (str) && 0 <= defaultIndex && defaultIndex < terms [i].values.Count) {
                 str = terms [i].values [defaultIndex];
             }
             // Keys are unique here because add() reuses an existing term rather than adding a

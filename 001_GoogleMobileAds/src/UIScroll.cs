@@ -176,10 +176,10 @@ public class UIScroll : tk2dUIScrollableArea
 						curRow = 0;
 					}
 
-					itemPosition.y = (CellSize * curRow) + scrollAreaSize.y / 2 - (CellSize / 2);
+					itemPosition.y = -(CellSize * curRow) + scrollAreaSize.y / 2 - (CellSize / 2);
 					if (0 < curRow)
 					{
-						itemPosition.y += Space.y;
+						itemPosition.y -= Space.y;
 					}
 
 					if (curRow < Row)

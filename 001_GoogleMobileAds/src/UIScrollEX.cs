@@ -156,6 +156,11 @@ public class UIScrollEX : MonoBehaviour
 					itemY = itemOriginLocalY = templete.transform.localPosition.y;
 				}
 
+				if (grid == null)
+				{
+					grid = GetComponent<UIGrid>();
+				}
+
 				// One extra line covers a partly visible row. Example: visible length 500, stride
 				// 110 gives ceil(4.55)+1 = 6 lines; with GridCount 3 that is 18 objects.
 				visibleItemCount = (Mathf.CeilToInt(scrollArea.VisibleAreaLength / itemStride) + 1) * GridCount;
@@ -190,11 +195,6 @@ public class UIScrollEX : MonoBehaviour
 					{
 						itemX += itemStride;
 					}
-				}
-
-				if (grid == null)
-				{
-					grid = GetComponent<UIGrid>();
 				}
 
 				if (grid != null)
@@ -275,7 +275,7 @@ public class UIScrollEX : MonoBehaviour
 		int firstIndex = Mathf.FloorToInt(scrollValueInLocalCoords / itemStride) * GridCount;
 
 		// Don't set the ContentLength unless it changes - this may trigger recalcs
-		float localSpaceContentLength = (itemCount) * itemStride / GridCount;
+		float localSpaceContentLength = Mathf.CeilToInt((float)itemCount / GridCount) * itemStride;
 		if (Mathf.Approximately(localSpaceContentLength, scrollArea.ContentLength) == false)
 		{
 			// Some opimitisation: if we our items don't fill the scroll area, then lock the area to the top
@@ -297,7 +297,7 @@ public class UIScrollEX : MonoBehaviour
 			scrollArea.ContentLength = localSpaceContentLength;
 
 			// And readjust scroll value to try and keep items in the same place when scrolling
-			if (scrollArea.ContentLength > 0)
+			if (scrollArea.ContentLength > scrollArea.VisibleAreaLength)
 			{
 				// This keeps the same local offset, now as a fraction of the new content length.
 				scrollArea.Value = scrollValueInLocalCoords / (scrollArea.ContentLength - scrollArea.VisibleAreaLength);

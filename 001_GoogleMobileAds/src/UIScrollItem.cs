@@ -35,9 +35,9 @@ public class UIScrollItem : UIGroup
 		// on every call.
 		if (setListenerParent == null && searchedSetListeners == false)
 		{
-			// GetComponentInParent starts at this object, so a listener on the item itself is
-			// found here too.
-			setListenerParent = GetComponentInParent(typeof(UIScrollItemSetListener)) as UIScrollItemSetListener;
+			// The search starts at the parent, so a listener on the item itself, called above, is
+			// not found here again.
+			setListenerParent = transform.parent.GetComponentInParent(typeof(UIScrollItemSetListener)) as UIScrollItemSetListener;
 		}
 
 		if (setListenerParent != null)

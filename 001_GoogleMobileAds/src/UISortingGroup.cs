@@ -43,7 +43,7 @@ public class UISortingGroup : MonoBehaviour
 			Transform c = t.GetChild(i);
 
 			// Children that have children recurse. A nested UISortingGroup numbers its own subtree
-			// from this call's order.
+			// after the orders taken so far, and numbering goes on after its last.
 			if (0 < c.childCount)
 			{
 				// Sorting Group이면 삽입.
@@ -54,7 +54,8 @@ public class UISortingGroup : MonoBehaviour
 				}
 				else
 				{
-					sortingGroup.setSortingIndex(layerName, order);
+					sortingGroup.setSortingIndex(layerName, tempOrder);
+					tempOrder = sortingGroup.tempOrder;
 				}
 			}
 			else

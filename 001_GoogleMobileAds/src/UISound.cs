@@ -39,7 +39,7 @@ public class UISound : MonoBehaviour
 		if( Application.isPlaying)
 		{
 			// With nothing saved, the volume defaults to 1.
-			oldProgressValue = PlayerPrefs.GetFloat(KEY, 1);
+			oldProgressValue = progressValue = PlayerPrefs.GetFloat(KEY, 1);
 
 			inited = true;
 		}

@@ -46,6 +46,7 @@ namespace GoogleMobileAds.Android
 
         public void ShowBannerView() { ad.Call("show"); }
         public void HideBannerView() { ad.Call("hide"); }
+        public void DestroyBannerView() { ad.Call("destroy"); }
     }
 
     internal class AndroidInterstitialClient : AndroidAdClient, IGoogleMobileAdsInterstitialClient

@@ -18,6 +18,7 @@ namespace GoogleMobileAds.Common
         void LoadAd(AdRequest request);
         void ShowBannerView();
         void HideBannerView();
+        void DestroyBannerView();
     }
 
     public interface IGoogleMobileAdsInterstitialClient
