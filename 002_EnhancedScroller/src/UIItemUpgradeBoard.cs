@@ -134,7 +134,7 @@ public class UIItemUpgradeBoard : MonoBehaviour
             // duration sets the speed.
             nr.z = -36000;
             // Tagged with sunshineObj so OnDisable can stop the endless loop.
-            sunshineObj.transform.DORotate(nr, 200f, RotateMode.Fast).SetLoops(-1).SetId(sunshineObj);
+            sunshineObj.transform.DORotate(nr, 200f, RotateMode.FastBeyond360).SetLoops(-1).SetId(sunshineObj);
 
             resultObj.SetActive(true);
             powderObj.SetActive(false);
