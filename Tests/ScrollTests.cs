@@ -63,25 +63,33 @@ public class ScrollTests
         Assert.Equal(2f, scroll.ContentLength, 3);
     }
 
-    [Fact]
-    public void UIScrollEX_recycles_its_clones_over_the_indices_as_the_area_scrolls()
+    /// <summary>A pooling UIScrollEX with an area 3 long and a 2x1 template, left inactive for the test to finish.</summary>
+    static UIScrollEX ListEX(string cell, out tk2dUIScrollableArea area)
     {
         Fresh.Start();
         GameObject go = Scene.Object("List");
         UIScrollEX list = go.AddComponent<UIScrollEX>();
-        Listener listener = go.AddComponent<Listener>();
-        tk2dUIScrollableArea area = go.GetComponent<tk2dUIScrollableArea>();
+        area = go.GetComponent<tk2dUIScrollableArea>();
         area.contentContainer = Scene.Object("Content", go);
         area.contentContainer.SetActive(true);
         area.VisibleAreaLength = 3;
-        GameObject item = Scene.Object("Row", area.contentContainer);
+        GameObject item = Scene.Object(cell, area.contentContainer);
         list.templete = item.AddComponent<UIScrollItem>();
         Scene.Box(item, 2, 1);
+        item.SetActive(true);
+        list.pooling = true;
+        return list;
+    }
+
+    [Fact]
+    public void UIScrollEX_recycles_its_clones_over_the_indices_as_the_area_scrolls()
+    {
+        UIScrollEX list = ListEX("Row", out tk2dUIScrollableArea area);
+        GameObject go = list.gameObject, item = list.templete.gameObject;
+        Listener listener = go.AddComponent<Listener>();
         tk2dUIItem button = item.GetComponent<tk2dUIItem>() ?? item.AddComponent<tk2dUIItem>();
         button.sendMessageTarget = item;
         button.SendMessageOnClickMethodName = "onClick";
-        item.SetActive(true);
-        list.pooling = true;
         go.SetActive(true);
 
         Assert.Equal(4, area.contentContainer.transform.childCount - 1);
@@ -118,21 +126,10 @@ public class ScrollTests
     [Fact]
     public void UIScrollEX_with_a_grid_clones_every_column_and_counts_a_partial_row_whole()
     {
-        Fresh.Start();
-        GameObject go = Scene.Object("List");
-        UIScrollEX list = go.AddComponent<UIScrollEX>();
-        go.AddComponent<UIGrid>();
-        go.GetComponent<BoxCollider>().size = new Vector3(6, 3, 0);
-        tk2dUIScrollableArea area = go.GetComponent<tk2dUIScrollableArea>();
-        area.contentContainer = Scene.Object("Content", go);
-        area.contentContainer.SetActive(true);
-        area.VisibleAreaLength = 3;
-        GameObject item = Scene.Object("Cell", area.contentContainer);
-        list.templete = item.AddComponent<UIScrollItem>();
-        Scene.Box(item, 2, 1);
-        item.SetActive(true);
-        list.pooling = true;
-        go.SetActive(true);
+        UIScrollEX list = ListEX("Cell", out tk2dUIScrollableArea area);
+        list.gameObject.AddComponent<UIGrid>();
+        list.GetComponent<BoxCollider>().size = new Vector3(6, 3, 0);
+        list.gameObject.SetActive(true);
 
         int Shown()
         {
