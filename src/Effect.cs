@@ -128,9 +128,9 @@ public class Effect : MonoBehaviour, IPoolItem {
     /// children 6 and grandchildren 7, while siblings share one value.
     /// </summary>
     public void applySortingLayer(Transform t, string name, int index, bool useSibling) {
-        if(((Component)t).renderer != null) {
-            ((Component)t).renderer.sortingLayerName = name;
-            ((Component)t).renderer.sortingOrder = index;
+        if(t.renderer != null) {
+            t.renderer.sortingLayerName = name;
+            t.renderer.sortingOrder = index;
             if(useSibling) index++;
         }
         for(int i = 0; i < t.childCount; i++) {

@@ -14,8 +14,7 @@ public static class Localize
         if (data != null) {
             return data;
         }
-        var asset = (Resources.Load ("Localize", typeof(ScriptableObject)));
-        data = asset as ScriptableObject as LocalizeDataAsset;
+        data = Resources.Load ("Localize", typeof(ScriptableObject)) as LocalizeDataAsset;
         return data;
     }
 

@@ -34,7 +34,7 @@ public class UIScroll : tk2dUIScrollableArea
 
 		uiGrid = GetComponent<UIGrid>();
 
-		scrollAreaSize = (Vector2)(GetComponent<BoxCollider>().size);
+		scrollAreaSize = GetComponent<BoxCollider>().size;
 
 		ContentLength = 0f;
 

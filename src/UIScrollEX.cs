@@ -175,7 +175,7 @@ public class UIScrollEX : MonoBehaviour
 
 				for (int i = 0; i < visibleItemCount; i++)
 				{
-					GameObject go = GameObject.Instantiate(templete.gameObject) as GameObject;
+					GameObject go = GameObject.Instantiate(templete.gameObject);
 					go.transform.parent = scrollArea.contentContainer.transform;
 
 					go.transform.localPosition = new Vector3(itemX, itemY, 0f);
@@ -423,7 +423,7 @@ public class UIScrollEX : MonoBehaviour
 				_cachedGridCount = 1;
 			}
 
-			return (int)_cachedGridCount;
+			return _cachedGridCount;
 		}
 	}
 
