@@ -110,11 +110,11 @@ public class UIScroll : tk2dUIScrollableArea
 
 	public UIGroup addItem()
 	{
-		UIGroup groupTemplete = ObjectPool.Clone<UIGroup>(templete, contentContainer.transform, true);
+		UIGroup item = ObjectPool.Clone<UIGroup>(templete, contentContainer.transform, true);
 
-		addItem(groupTemplete);
+		addItem(item);
 
-		return groupTemplete;
+		return item;
 	}
 
 	public void addItem(UIGroup item)

@@ -98,14 +98,14 @@ public class UIScrollItem : UIGroup
 
 				boxCollider.size = this.Bounds.size;
 
-				Vector2 appliedScale;
-				appliedScale = default(Vector2);
-				appliedScale.x = this.Bounds.center.x - this.transform.position.x;
-				appliedScale.y = this.transform.position.y - this.Bounds.center.y;
+				Vector2 centerOffset;
+				centerOffset = default(Vector2);
+				centerOffset.x = this.Bounds.center.x - this.transform.position.x;
+				centerOffset.y = this.transform.position.y - this.Bounds.center.y;
 
 				// The size.y/2 terms cancel, leaving Bounds.center.y minus position.y. Example:
 				// bounds centred 30 above the pivot give 30.
-				boxCollider.center = new Vector3(appliedScale.x, boxCollider.size.y / 2 + this.Bounds.center.y - this.transform.position.y - this.Bounds.size.y / 2, boxCollider.center.z);
+				boxCollider.center = new Vector3(centerOffset.x, boxCollider.size.y / 2 + this.Bounds.center.y - this.transform.position.y - this.Bounds.size.y / 2, boxCollider.center.z);
 			}
 		}
 	}
