@@ -85,8 +85,7 @@ public class JoystickCircle : MonoBehaviour
                 if (touch.position.x < Screen.width / 2f)
                     continue;
 
-                var pt = uiCamera.ScreenToWorldPoint(touch.position);
-                mousePos = pt;
+                mousePos = uiCamera.ScreenToWorldPoint(touch.position);
 
                 // 첫 클릭 이벤트
                 if (touch.phase == TouchPhase.Began)
@@ -165,9 +164,7 @@ public class JoystickCircle : MonoBehaviour
 
             // Beyond colliderLength the knob is clamped to the rim at that radius along AngleZ;
             // inside it the knob follows the finger.
-            bool flag = colliderLength <= Distance;
-
-            if (flag)
+            if (colliderLength <= Distance)
             {
                 Vector3 position = MathUtil.angleToPosition(AngleZ, colliderLength);
                 // x and y are swapped here because angleToPosition's components are used in this

@@ -75,9 +75,7 @@ public class JoystickCircleSemi : JoystickCircle
 
             if (hit.collider == null)
             {
-                var tr = helper.parent;
                 var mask = Layer.MonsterPlatformMasks;
-                var wRelativeAimPosition = GameMap.Player.EquiptedWeapon.Aim;
 
                 for (int i = 0; i < helperZ.Length; i++)
                 {
@@ -113,7 +111,6 @@ public class JoystickCircleSemi : JoystickCircle
             if (hit.collider == null)
             {
                 var mask = Layer.MonsterPlatformMasks;
-                var wRelativeAimPosition = GameMap.Player.EquiptedWeapon.Aim;
 
                 for (int i = 0; i < helperCurvedZ.Length; i++)
                 {

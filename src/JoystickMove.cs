@@ -72,8 +72,7 @@ public class JoystickMove : MonoBehaviour
             for (int index = 0; index < Input.touchCount; index++)
             {
                 Touch touch = Input.GetTouch(index); 
-                var pt = uiCamera.ScreenToWorldPoint(touch.position);
-                mousePos = pt;
+                mousePos = uiCamera.ScreenToWorldPoint(touch.position);
 
                 // 첫 클릭 이벤트
                 if (touch.phase == TouchPhase.Began)

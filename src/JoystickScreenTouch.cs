@@ -143,8 +143,7 @@ public class JoystickScreenTouch : MonoBehaviour
 
         Ray ray = uiCamera.ScreenPointToRay(screenPosition);
 
-        var point = uiCamera.ScreenToWorldPoint(screenPosition);
-        Vector2 worldPoint = point;
+        Vector2 worldPoint = uiCamera.ScreenToWorldPoint(screenPosition);
 
         RaycastHit hit;
         Physics.Raycast(ray, out hit, 100f, Layer.UIMask);

@@ -126,7 +126,6 @@ public class MapBase : MonoBehaviour, IPoolItem
     {
         int dir = MathUtil.random(0, 100) < 50 ? -1 : 1;
         float retouch = MathUtil.random(0.7f, 1f);
-        Vector3 pos = transform.localPosition;
         DOTween.To(x => {
             shakeXValue = x;
         },0, -value * dir * retouch, time)
@@ -154,7 +153,6 @@ public class MapBase : MonoBehaviour, IPoolItem
     {
         int dir = MathUtil.random(0, 100) < 50 ? -1 : 1;
         float retouch = MathUtil.random(0.7f, 1f);
-        Vector3 pos = transform.localPosition;
         DOTween.To(x => {
             shakeYValue = x;
         },0, -value * dir * retouch, time)
