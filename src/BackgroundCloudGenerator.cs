@@ -23,7 +23,7 @@ public class BackgroundCloudGenerator : MonoBehaviour
     public Transform leftWall;
     public Transform rightWall;
 
-    float itemPerDst;
+    float spacing;
 
     List<BackgroundCloudItem> clouds = new List<BackgroundCloudItem>();
 
@@ -42,7 +42,7 @@ public class BackgroundCloudGenerator : MonoBehaviour
     IEnumerator coGenerator()
     {
         // Spacing is the wall gap split by the cloud count; howMany of zero divides by zero.
-        itemPerDst = Extensions.DistanceX(leftWall.position, rightWall.position) / howMany;
+        spacing = Extensions.DistanceX(leftWall.position, rightWall.position) / howMany;
 
         while (true)
         {
@@ -54,7 +54,7 @@ public class BackgroundCloudGenerator : MonoBehaviour
             float speed = this.speed * MathUtil.random(0.75f, 1.25f);
             // The wait is the time to cover one spacing at a jittered speed, randomized further by
             // ±30%.
-            yield return new WaitForSeconds(itemPerDst / speed * MathUtil.random(0.7f, 1.3f));
+            yield return new WaitForSeconds(spacing / speed * MathUtil.random(0.7f, 1.3f));
 
             // New clouds wait until one has been released.
             while (clouds.Count >= howMany)
@@ -88,10 +88,10 @@ public class BackgroundCloudGenerator : MonoBehaviour
 
         // Each cloud's speed is 0.5 to 1.25 times the base, signed negative when drifting right to
         // left.
-        float direction = speed * MathUtil.random(0.5f, 1.25f);
+        float cloudSpeed = speed * MathUtil.random(0.5f, 1.25f);
 
-        direction *= this.direction == Direction.RightToLeft ? -1 : 1;
-        item.speed = direction;
+        cloudSpeed *= this.direction == Direction.RightToLeft ? -1 : 1;
+        item.speed = cloudSpeed;
 
         Transform _transform = item.transform;
         _transform.SetParent(transform);

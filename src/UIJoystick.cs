@@ -175,8 +175,8 @@ public class UIJoystick : UIBase
             return;
 
         // Attack direction is from the player's aim point toward the tapped world position.
-        var position = (worldPosition - GameMap.Player.Aim).normalized;
-        GameMap.Player.attackOrPunch(position);
+        var direction = (worldPosition - GameMap.Player.Aim).normalized;
+        GameMap.Player.attackOrPunch(direction);
     }
 
     protected void onScreenUp()

@@ -54,15 +54,15 @@ public class UIReward : UIWindow
             }
             if (!hasGold)
             {
-                float remainderChance = 0;
+                float totalChance = 0;
                 for (int i = 0; i < rewards.Count; ++i)
                 {
-                    remainderChance += rewards[i].chance;
+                    totalChance += rewards[i].chance;
                 }
                 if (rewards.Count >= 5)
                 {
                     // One gold entry carrying half the total chance is added.
-                    rewards.add(Item.Code.Gold, remainderChance / 2, (int)(level * 10 * MathUtil.random(0.5f, 1.5f)));
+                    rewards.add(Item.Code.Gold, totalChance / 2, (int)(level * 10 * MathUtil.random(0.5f, 1.5f)));
                 }
                 else
                 {
@@ -71,7 +71,7 @@ public class UIReward : UIWindow
                     int diffCount = 5 - rewards.Count;
                     for (int i = 0; i < diffCount; ++i)
                     {
-                        rewards.add(Item.Code.Gold, remainderChance / 2 / diffCount, (int)(level * 10 * MathUtil.random(0.5f, 1.5f)));
+                        rewards.add(Item.Code.Gold, totalChance / 2 / diffCount, (int)(level * 10 * MathUtil.random(0.5f, 1.5f)));
                     }
                 }
             }
