@@ -285,7 +285,7 @@ public class Monster : Unit
 
         float knockBack = KnockBackValue * stat.KnockBack * (1f + damage.knockBackPercent);
         // Knockback pushes away from the attacker: positive when the attacker is to the left.
-        this.knockBack(knockBack * ((float)damage.attacker.transform.position.x < transform.position.x ? 1 : -1));
+        this.knockBack(knockBack * (damage.attacker.transform.position.x < transform.position.x ? 1 : -1));
 
         if (stat.Grade == Unit.Grade.Boss)
         {
@@ -354,7 +354,7 @@ public class Monster : Unit
     {
         // LastTakeDamage.attacker is cast to PlayerBase, so the killing blow must have come from a
         // player.
-        value = Mathf.RoundToInt((float)value * (1f + ((PlayerBase)LastTakeDamage.attacker).BonusGold));
+        value = Mathf.RoundToInt(value * (1f + ((PlayerBase)LastTakeDamage.attacker).BonusGold));
 
         int remainder = value;
 
