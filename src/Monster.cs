@@ -370,13 +370,13 @@ public class Monster : Unit
 
             for (int j = 0; j < goldNum; j++)
             {
-                Gold go = ObjectPool.Obtain("Gold", null).GetComponent<Gold>();
+                Gold gold = ObjectPool.Obtain("Gold", null).GetComponent<Gold>();
 
-                go.Value = Gold.Types[i];
-                go.velocityX = MathUtil.random(-1f, 1f);
-                go.velocityY = MathUtil.random(5f, 10f);
+                gold.Value = Gold.Types[i];
+                gold.velocityX = MathUtil.random(-1f, 1f);
+                gold.velocityY = MathUtil.random(5f, 10f);
 
-                go.transform.position = pos;
+                gold.transform.position = pos;
             }
         }
     }
@@ -394,11 +394,11 @@ public class Monster : Unit
 
     protected void dropItem(Item.Code code)
     {
-        FieldItem go = ObjectPool.Obtain("FieldItem", null).GetComponent<FieldItem>();
-        go.transform.position = transform.position;
-        go.Code = code;
-        go.velocityX = MathUtil.random(-1f, 1f);
-        go.velocityY = MathUtil.random(5f, 10f);
+        FieldItem fieldItem = ObjectPool.Obtain("FieldItem", null).GetComponent<FieldItem>();
+        fieldItem.transform.position = transform.position;
+        fieldItem.Code = code;
+        fieldItem.velocityX = MathUtil.random(-1f, 1f);
+        fieldItem.velocityY = MathUtil.random(5f, 10f);
     }
 
     public override float SpeedAbility

@@ -112,7 +112,7 @@ public class Pet : UnitPhysics, IPoolItem
         }
 
         // Following a coin closes in fully; following the owner stops 0.5 units short.
-        float following = ((targetGold == null) ? 0.5f : 0);
+        float keepDistance = ((targetGold == null) ? 0.5f : 0);
         float smoothTime = (targetGold == null) ? 0.63f : 0.5f;
         float posX = follow.rigidbody2D.position.x;
         float posY = follow.rigidbody2D.position.y + 1;
@@ -123,16 +123,16 @@ public class Pet : UnitPhysics, IPoolItem
         Vector3 pos = rigidbody2D.position;
 
         // 거리가 일정 이상이거나, 이전 프레임에서 이동이 되었을 경우에는 방향을 바꾼다
-        if(Vector3.Distance(follow.rigidbody2D.position, rigidbody2D.position) >= following && smoothVelocity.x != 0f)
+        if(Vector3.Distance(follow.rigidbody2D.position, rigidbody2D.position) >= keepDistance && smoothVelocity.x != 0f)
         {
             if (posX <= rigidbody2D.position.x)
             {
-                posX += following;
+                posX += keepDistance;
                 Direction = Left;
             }
             else
             {
-                posX -= following;
+                posX -= keepDistance;
                 Direction = Right;
             }
 

@@ -376,14 +376,14 @@ public class Unit : UnitPhysics, IUnit ,IUnitAttackable, ISpineDie, ISpineMove, 
     {
         bool flip = dir.x < 0;
 
-        Vector3 dir2 = new Vector3(dir.x < 0 ? -1 : 1, 0);
+        Vector3 lookDir = new Vector3(dir.x < 0 ? -1 : 1, 0);
         // The vertical aim is the slope divided by 5 and clamped to [-0.7, 0.4]. For example, dir
         // = (1, 2) gives 2/1/5 = 0.4, which hits the upper bound. The sign is then inverted when
         // facing right, to match the ±90 bone offset used for each flip.
-        dir2.y = Mathf.Clamp((dir.y / Mathf.Abs(dir.x)) / 5, -.7f, .4f);
-        dir2.y *= flip ? 1 : -1;
+        lookDir.y = Mathf.Clamp((dir.y / Mathf.Abs(dir.x)) / 5, -.7f, .4f);
+        lookDir.y *= flip ? 1 : -1;
 
-        bodyBone.LookAtDirection2D(dir2, flip ? -90 : 90);
+        bodyBone.LookAtDirection2D(lookDir, flip ? -90 : 90);
 
         if (OnAim != null)
             OnAim(dir);
