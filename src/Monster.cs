@@ -620,26 +620,26 @@ public class Monster : Unit
         {
             // The jump only happens when the player is within 14 units horizontally; it takes 0.65
             // to 0.9 s, e.g. 8 units gives 0.8 s.
-            float maxDist = Extensions.DistanceX(transform.position, GameMap.Player.transform.position);
-            if(14f >= maxDist)
+            float distanceX = Extensions.DistanceX(transform.position, GameMap.Player.transform.position);
+            if(14f >= distanceX)
             {
-                float tweenTime = Mathf.Clamp(maxDist / 10f, 0.65f, .9f);
+                float tweenTime = Mathf.Clamp(distanceX / 10f, 0.65f, .9f);
 
                 Vector3 jumpEnd = transform.position;
                 // Going up covers half the gap and peaks 3 units above the player; coming down
                 // lands 1.5 units short of the player.
-                jumpEnd.x = transform.position.x + maxDist / 2f * Direction.x;
+                jumpEnd.x = transform.position.x + distanceX / 2f * Direction.x;
                 jumpEnd.y = GameMap.Player.transform.position.y + 3f;
 
                 Vector3[] upPath = new Vector3[] {
                     transform.position,
-                    new Vector3(transform.position.x + maxDist / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
+                    new Vector3(transform.position.x + distanceX / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
                     jumpEnd,
                 };
 
 
                 Vector3[] downPath = new Vector3[]  {
-                    new Vector3(GameMap.Player.transform.position.x - maxDist / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
+                    new Vector3(GameMap.Player.transform.position.x - distanceX / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
                     new Vector3(GameMap.Player.transform.position.x - Direction.x * 1.5f, GameMap.Player.transform.position.y),
                 };
 
