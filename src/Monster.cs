@@ -285,7 +285,7 @@ public class Monster : Unit
 
         float knockBack = KnockBackValue * stat.KnockBack * (1f + damage.knockBackPercent);
         // Knockback pushes away from the attacker: positive when the attacker is to the left.
-        this.knockBack(knockBack * ((float)damage.attacker.transform.position.x < transform.position.x ? 1 : -1));
+        this.knockBack(knockBack * (damage.attacker.transform.position.x < transform.position.x ? 1 : -1));
 
         if (stat.Grade == Unit.Grade.Boss)
         {
@@ -354,7 +354,7 @@ public class Monster : Unit
     {
         // LastTakeDamage.attacker is cast to PlayerBase, so the killing blow must have come from a
         // player.
-        value = Mathf.RoundToInt((float)value * (1f + ((PlayerBase)LastTakeDamage.attacker).BonusGold));
+        value = Mathf.RoundToInt(value * (1f + ((PlayerBase)LastTakeDamage.attacker).BonusGold));
 
         int remainder = value;
 
@@ -370,13 +370,13 @@ public class Monster : Unit
 
             for (int j = 0; j < goldNum; j++)
             {
-                Gold go = ObjectPool.Obtain("Gold", null).GetComponent<Gold>();
+                Gold gold = ObjectPool.Obtain("Gold", null).GetComponent<Gold>();
 
-                go.Value = Gold.Types[i];
-                go.velocityX = MathUtil.random(-1f, 1f);
-                go.velocityY = MathUtil.random(5f, 10f);
+                gold.Value = Gold.Types[i];
+                gold.velocityX = MathUtil.random(-1f, 1f);
+                gold.velocityY = MathUtil.random(5f, 10f);
 
-                go.transform.position = pos;
+                gold.transform.position = pos;
             }
         }
     }
@@ -394,11 +394,11 @@ public class Monster : Unit
 
     protected void dropItem(Item.Code code)
     {
-        FieldItem go = ObjectPool.Obtain("FieldItem", null).GetComponent<FieldItem>();
-        go.transform.position = transform.position;
-        go.Code = code;
-        go.velocityX = MathUtil.random(-1f, 1f);
-        go.velocityY = MathUtil.random(5f, 10f);
+        FieldItem fieldItem = ObjectPool.Obtain("FieldItem", null).GetComponent<FieldItem>();
+        fieldItem.transform.position = transform.position;
+        fieldItem.Code = code;
+        fieldItem.velocityX = MathUtil.random(-1f, 1f);
+        fieldItem.velocityY = MathUtil.random(5f, 10f);
     }
 
     public override float SpeedAbility
@@ -620,26 +620,26 @@ public class Monster : Unit
         {
             // The jump only happens when the player is within 14 units horizontally; it takes 0.65
             // to 0.9 s, e.g. 8 units gives 0.8 s.
-            float maxDist = Extensions.DistanceX(transform.position, GameMap.Player.transform.position);
-            if(14f >= maxDist)
+            float distanceX = Extensions.DistanceX(transform.position, GameMap.Player.transform.position);
+            if(14f >= distanceX)
             {
-                float tweenTime = Mathf.Clamp(maxDist / 10f, 0.65f, .9f);
+                float tweenTime = Mathf.Clamp(distanceX / 10f, 0.65f, .9f);
 
                 Vector3 jumpEnd = transform.position;
                 // Going up covers half the gap and peaks 3 units above the player; coming down
                 // lands 1.5 units short of the player.
-                jumpEnd.x = transform.position.x + maxDist / 2f * Direction.x;
+                jumpEnd.x = transform.position.x + distanceX / 2f * Direction.x;
                 jumpEnd.y = GameMap.Player.transform.position.y + 3f;
 
                 Vector3[] upPath = new Vector3[] {
                     transform.position,
-                    new Vector3(transform.position.x + maxDist / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
+                    new Vector3(transform.position.x + distanceX / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
                     jumpEnd,
                 };
 
 
                 Vector3[] downPath = new Vector3[]  {
-                    new Vector3(GameMap.Player.transform.position.x - maxDist / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
+                    new Vector3(GameMap.Player.transform.position.x - distanceX / 6f * Direction.x, GameMap.Player.transform.position.y + 2f),
                     new Vector3(GameMap.Player.transform.position.x - Direction.x * 1.5f, GameMap.Player.transform.position.y),
                 };
 
