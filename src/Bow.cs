@@ -43,24 +43,24 @@ public class Bow : WeaponBase {
 			posibleSize = 0;
 		}
 
-		Arrow obj = null; 
+		Arrow arrow = null; 
 		for ( int i = 0 ; i < arrowCount ; ++i ) {
-			obj = ObjectPool.Obtain( arrowName, AimTransform ).GetComponent<Arrow>();
-			obj.Owner = Player;
-			obj.Weapon = Player.EquiptedWeapon;
-			obj.transform.SetLocalY( (((i + (isOdd ? 1 : 0)) / 2) + (isOdd ? 0 : 1)) 	* posibleSize * (i % 2 == 0 ? 1 : -1) );
+			arrow = ObjectPool.Obtain( arrowName, AimTransform ).GetComponent<Arrow>();
+			arrow.Owner = Player;
+			arrow.Weapon = Player.EquiptedWeapon;
+			arrow.transform.SetLocalY( (((i + (isOdd ? 1 : 0)) / 2) + (isOdd ? 0 : 1)) 	* posibleSize * (i % 2 == 0 ? 1 : -1) );
 				
 			if ( false == isOdd ) {
-				obj.transform.SetLocalY( obj.transform.localPosition.y + posibleSize/2f * ( i % 2 == 0 ? -1 : 1 ) );
+				arrow.transform.SetLocalY( arrow.transform.localPosition.y + posibleSize/2f * ( i % 2 == 0 ? -1 : 1 ) );
 			}
 
-			aimArrow( obj );
+			aimArrow( arrow );
 			if ( null != onHitMonster ) {
-				obj.OnHitMonster = onHitMonster;
+				arrow.OnHitMonster = onHitMonster;
 			}
 		}
 		
-		return obj;
+		return arrow;
 	}
 
 	protected virtual void fired() {

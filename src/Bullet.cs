@@ -12,27 +12,27 @@ public static class Bullet
     {
         // Direction is the aim's local +x axis in world space, normalized.
         Vector3 next = aim.TransformPoint(aimNextPosition);
-        Vector3 origin = (next - aim.position);
-        Vector3 velocity = origin / origin.magnitude;
+        Vector3 vectorToFront = (next - aim.position);
+        Vector3 dir = vectorToFront / vectorToFront.magnitude;
         // Spread is up to ±0.1 times rebound added to y; rebound 0 fires straight.
-        velocity.y += MathUtil.random(-0.1f, 0.1f) * rebound;
+        dir.y += MathUtil.random(-0.1f, 0.1f) * rebound;
 
         RaycastHit2D hit2D;
 
-        hit2D = Physics2D.Raycast(aim.position, velocity, distance, mask);
+        hit2D = Physics2D.Raycast(aim.position, dir, distance, mask);
 
         if (hit2D.collider != null)
         {
-            velocity = hit2D.point;
+            dir = hit2D.point;
         }
         else
         {
-            velocity = aim.position + velocity.normalized * distance;
+            dir = aim.position + dir.normalized * distance;
         }
 
         if (withEffect)
         {
-            Effect go = ObjectPool.Obtain("BulletShadow", null).GetComponent<BulletShadow>().setParams(aim.position, velocity);
+            Effect go = ObjectPool.Obtain("BulletShadow", null).GetComponent<BulletShadow>().setParams(aim.position, dir);
             go.transform.position = aim.position;
             go.show();
         }
@@ -43,28 +43,28 @@ public static class Bullet
     public static RaycastHit2D[] FireAll(Transform aim, float distance, float rebound = 0, int mask = 0, bool withEffect = true)
     {
         Vector3 next = aim.TransformPoint(aimNextPosition);
-        Vector3 origin = (next - aim.position);
-        Vector3 velocity = origin / origin.magnitude;
-        velocity.y += MathUtil.random(-0.1f, 0.1f) * rebound;
+        Vector3 vectorToFront = (next - aim.position);
+        Vector3 dir = vectorToFront / vectorToFront.magnitude;
+        dir.y += MathUtil.random(-0.1f, 0.1f) * rebound;
 
         RaycastHit2D[] hit2Ds;
 
-        hit2Ds = Physics2D.RaycastAll(aim.position, velocity, distance, mask);
+        hit2Ds = Physics2D.RaycastAll(aim.position, dir, distance, mask);
 
         // The tracer ends at the first hit in the returned array; the array is still returned
         // whole.
         if (hit2Ds != null && hit2Ds.Length > 0 && hit2Ds[0].collider != null)
         {
-            velocity = hit2Ds[0].point;
+            dir = hit2Ds[0].point;
         }
         else
         {
-            velocity = aim.position + velocity.normalized * distance;
+            dir = aim.position + dir.normalized * distance;
         }
 
         if (withEffect)
         {
-            Effect go = ObjectPool.Obtain("BulletShadow", null).GetComponent<BulletShadow>().setParams(aim.position, velocity);
+            Effect go = ObjectPool.Obtain("BulletShadow", null).GetComponent<BulletShadow>().setParams(aim.position, dir);
             go.transform.position = aim.position;
             go.show();
         }

@@ -602,12 +602,12 @@ public class PlayerBase : Unit {
 			// The rest position is saved only when not already recoiling, so it is never captured
 			// mid-recoil.
 			bodyPositionBeforeRebound = new Vector3(bodyBone.localPosition.x, bodyBone.localPosition.y, bodyBone.localPosition.z);
-			Vector3 tempPosition = bodyPositionBeforeRebound;
-			tempPosition.x = tempPosition.x - 0.05f * TopDirection.x * -Direction.x;
-			bodyBone.SetLocalX(tempPosition.x);
+			Vector3 reboundPosition = bodyPositionBeforeRebound;
+			reboundPosition.x = reboundPosition.x - 0.05f * TopDirection.x * -Direction.x;
+			bodyBone.SetLocalX(reboundPosition.x);
 			bodyPositionTween = DOTween.To(delegate (float positionX) {
 				bodyBone.SetLocalX(positionX);
-			}, tempPosition.x, bodyPositionBeforeRebound.x, 0.083f).OnComplete(delegate () {
+			}, reboundPosition.x, bodyPositionBeforeRebound.x, 0.083f).OnComplete(delegate () {
 				bodyBone.localPosition = bodyPositionBeforeRebound;
 			}).SetId(gameObject);
 		}

@@ -63,7 +63,7 @@ public class Shuriken : WeaponBase {
 		for ( int i = 0 ; i < shurikenList.Count ; i++ ) {
 			if ( i == 2 )
 				yield return new WaitForSeconds(0.05f);
-			applyVelocityToArrow( shurikenList[i] );
+			applyVelocityToShuriken( shurikenList[i] );
 			
 			if ( i+1 < shurikenList.Count )
 				yield return new WaitForSeconds(0.05f);
@@ -71,7 +71,7 @@ public class Shuriken : WeaponBase {
 		shurikenList.Clear();
 	}
 
-	void applyVelocityToArrow( ShurikenObject shuriken ) {	
+	void applyVelocityToShuriken( ShurikenObject shuriken ) {	
 		shuriken.move();
 		shuriken.Sleep = false;
 		shuriken.transform.SetParent(AimTransform);
