@@ -40,7 +40,7 @@ public class AWP : Gun {
 			}
 		} else {
 			// With no hit the trail runs the full 20-unit range.
-			dir = aim.position + (Vector3)dir.normalized * Range;
+			dir = aim.position + dir.normalized * Range;
 		}
 		
 		LeftDelay = AttackSpeed;

@@ -388,8 +388,7 @@ public class PlayerBase : Unit {
 			if (EquiptedWeapon != null && EquiptedWeapon.AimTransform != null) {
 				// Mirrors the aim transform's local x across its own origin to get the aim point.
 				// Without an aim transform, the weapon bone position is used.
-				Vector3 aim = EquiptedWeapon.AimTransform.TransformPoint(-EquiptedWeapon.AimTransform.localPosition.x, 0f, 0f);
-				return aim;
+				return EquiptedWeapon.AimTransform.TransformPoint(-EquiptedWeapon.AimTransform.localPosition.x, 0f, 0f);
 			} else {
 				return weaponBone.position;
 			}
@@ -1047,7 +1046,7 @@ public class PlayerBase : Unit {
 		if ((int)petCode != 0) {
 			pet = ObjectPool.Obtain("Pet").GetComponent<Pet>().set(petCode, transform);
 			pet.PickUpRange = petCode.GetData()[petData.Level, Option.PickUpRange];
-			pet.PickUpGold = (EncFloat)petCode.GetData()[petData.Level, Option.PickUpGold];
+			pet.PickUpGold = petCode.GetData()[petData.Level, Option.PickUpGold];
 		}
 
         skin.Species = (Unit.Species)data.Species;
