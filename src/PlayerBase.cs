@@ -987,7 +987,7 @@ public class PlayerBase : Unit {
 	/// resetValue is true.
 	/// </summary>
 	protected virtual void onEquipWeapon(Item.Code weaponCode, ItemSlot data, bool resetValue = true) {
-		if ((int)weaponCode == 0)
+		if (weaponCode == Item.Code.None)
 			weaponCode = Item.Code.Hand;
 
 		GameObject weaponObject = ObjectPool.Obtain(weaponCode.ToString(), weaponBone);
@@ -1043,7 +1043,7 @@ public class PlayerBase : Unit {
 		releasePet();
 		ItemSlot petData = data.getSlot((int)ItemSlot.Type.Pet);
 		Item.Code petCode = (Item.Code)petData.Code;
-		if ((int)petCode != 0) {
+		if (petCode != Item.Code.None) {
 			pet = ObjectPool.Obtain("Pet").GetComponent<Pet>().set(petCode, transform);
 			pet.PickUpRange = petCode.GetData()[petData.Level, Option.PickUpRange];
 			pet.PickUpGold = petCode.GetData()[petData.Level, Option.PickUpGold];
