@@ -38,9 +38,9 @@ public class Bow : WeaponBase {
 		bool isOdd = arrowCount % 2 == 1;
 		// Example: three arrows give spacing min(1/3, 0.2) = 0.2, placing them at 0, -0.2 and
 		// +0.2.
-		float posibleSize = Mathf.Min( 1f / arrowCount, isOdd ? 0.2f : 0.25f );
+		float spacing = Mathf.Min( 1f / arrowCount, isOdd ? 0.2f : 0.25f );
 		if ( arrowCount == 1 ) {
-			posibleSize = 0;
+			spacing = 0;
 		}
 
 		Arrow arrow = null; 
@@ -48,10 +48,10 @@ public class Bow : WeaponBase {
 			arrow = ObjectPool.Obtain( arrowName, AimTransform ).GetComponent<Arrow>();
 			arrow.Owner = Player;
 			arrow.Weapon = Player.EquiptedWeapon;
-			arrow.transform.SetLocalY( (((i + (isOdd ? 1 : 0)) / 2) + (isOdd ? 0 : 1)) 	* posibleSize * (i % 2 == 0 ? 1 : -1) );
+			arrow.transform.SetLocalY( (((i + (isOdd ? 1 : 0)) / 2) + (isOdd ? 0 : 1)) 	* spacing * (i % 2 == 0 ? 1 : -1) );
 				
 			if ( false == isOdd ) {
-				arrow.transform.SetLocalY( arrow.transform.localPosition.y + posibleSize/2f * ( i % 2 == 0 ? -1 : 1 ) );
+				arrow.transform.SetLocalY( arrow.transform.localPosition.y + spacing/2f * ( i % 2 == 0 ? -1 : 1 ) );
 			}
 
 			aimArrow( arrow );
