@@ -388,8 +388,7 @@ public class PlayerBase : Unit {
 			if (EquiptedWeapon != null && EquiptedWeapon.AimTransform != null) {
 				// Mirrors the aim transform's local x across its own origin to get the aim point.
 				// Without an aim transform, the weapon bone position is used.
-				Vector3 aim = EquiptedWeapon.AimTransform.TransformPoint(-EquiptedWeapon.AimTransform.localPosition.x, 0f, 0f);
-				return aim;
+				return EquiptedWeapon.AimTransform.TransformPoint(-EquiptedWeapon.AimTransform.localPosition.x, 0f, 0f);
 			} else {
 				return weaponBone.position;
 			}
@@ -602,12 +601,12 @@ public class PlayerBase : Unit {
 			// The rest position is saved only when not already recoiling, so it is never captured
 			// mid-recoil.
 			bodyPositionBeforeRebound = new Vector3(bodyBone.localPosition.x, bodyBone.localPosition.y, bodyBone.localPosition.z);
-			Vector3 tempPosition = bodyPositionBeforeRebound;
-			tempPosition.x = tempPosition.x - 0.05f * TopDirection.x * -Direction.x;
-			bodyBone.SetLocalX(tempPosition.x);
+			Vector3 reboundPosition = bodyPositionBeforeRebound;
+			reboundPosition.x = reboundPosition.x - 0.05f * TopDirection.x * -Direction.x;
+			bodyBone.SetLocalX(reboundPosition.x);
 			bodyPositionTween = DOTween.To(delegate (float positionX) {
 				bodyBone.SetLocalX(positionX);
-			}, tempPosition.x, bodyPositionBeforeRebound.x, 0.083f).OnComplete(delegate () {
+			}, reboundPosition.x, bodyPositionBeforeRebound.x, 0.083f).OnComplete(delegate () {
 				bodyBone.localPosition = bodyPositionBeforeRebound;
 			}).SetId(gameObject);
 		}
@@ -988,7 +987,7 @@ public class PlayerBase : Unit {
 	/// resetValue is true.
 	/// </summary>
 	protected virtual void onEquipWeapon(Item.Code weaponCode, ItemSlot data, bool resetValue = true) {
-		if ((int)weaponCode == 0)
+		if (weaponCode == Item.Code.None)
 			weaponCode = Item.Code.Hand;
 
 		GameObject weaponObject = ObjectPool.Obtain(weaponCode.ToString(), weaponBone);
@@ -1044,10 +1043,10 @@ public class PlayerBase : Unit {
 		releasePet();
 		ItemSlot petData = data.getSlot((int)ItemSlot.Type.Pet);
 		Item.Code petCode = (Item.Code)petData.Code;
-		if ((int)petCode != 0) {
+		if (petCode != Item.Code.None) {
 			pet = ObjectPool.Obtain("Pet").GetComponent<Pet>().set(petCode, transform);
 			pet.PickUpRange = petCode.GetData()[petData.Level, Option.PickUpRange];
-			pet.PickUpGold = (EncFloat)petCode.GetData()[petData.Level, Option.PickUpGold];
+			pet.PickUpGold = petCode.GetData()[petData.Level, Option.PickUpGold];
 		}
 
         skin.Species = (Unit.Species)data.Species;
