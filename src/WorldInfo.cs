@@ -142,15 +142,15 @@ public static class WorldInfo
 
         // create monster's wave information
         Unit.Code code = key.TryParse<Unit.Code>();
-        var v1 = wave.GetArray<int>("Wave");
-        var v2 = wave.GetArray<int>("GenCount");
-        var v2_4 = wave.GetArray<int>("GenCount/T");
-        var v3 = wave.GetArray<float>("CoolTime");
-        var v4 = wave.GetArray<float>("Delay");
+        var waveNumbers = wave.GetArray<int>("Wave");
+        var genCounts = wave.GetArray<int>("GenCount");
+        var genCountsPerTick = wave.GetArray<int>("GenCount/T");
+        var coolTimes = wave.GetArray<float>("CoolTime");
+        var delays = wave.GetArray<float>("Delay");
 
         // GenCount/T is not part of this length check, so it needs at least as many entries as
         // Wave.
-        if (v1.Length == 0 || v2.Length == 0 || v3.Length == 0 || v4.Length == 0)
+        if (waveNumbers.Length == 0 || genCounts.Length == 0 || coolTimes.Length == 0 || delays.Length == 0)
         {
             Debug.LogError("Invalid value : " + key + ", world : " + worldName);
             return;
@@ -158,18 +158,18 @@ public static class WorldInfo
         
         // The wave list only grows, up to the highest wave number seen, so monster types listed
         // later can add to waves created earlier.
-        int maxWave = Mathf.Max(v1);
+        int maxWave = Mathf.Max(waveNumbers);
         int prevCount = _worldInfo[worldName].waves.Count;
         for (int i = prevCount; i < maxWave; i++)
         {
             _worldInfo[worldName].waves.Add(new MonsterList());
         }
 
-        for (int i = 0; i < v1.Length; i++)
+        for (int i = 0; i < waveNumbers.Length; i++)
         {
             // Entries past the end of a shorter CoolTime, GenCount, GenCount/T or Delay array are
             // logged and skipped.
-            if (v3.Length <= i || v2.Length <= i || v2_4.Length <= i || v4.Length <= i)
+            if (coolTimes.Length <= i || genCounts.Length <= i || genCountsPerTick.Length <= i || delays.Length <= i)
             {
                 Log.Text("Overflow Level's wave :" + worldName);
                 break;
@@ -180,10 +180,10 @@ public static class WorldInfo
             // code info
             monsterInfo.Code = code;
 
-            monsterInfo.CoolTime = v3[i];
-            monsterInfo.GenCount = v2[i];
-            monsterInfo.GenCountPerTick = v2_4[i];
-            monsterInfo.Delay = v4[i];
+            monsterInfo.CoolTime = coolTimes[i];
+            monsterInfo.GenCount = genCounts[i];
+            monsterInfo.GenCountPerTick = genCountsPerTick[i];
+            monsterInfo.Delay = delays[i];
 
             // 몬스터 스텟 오버라이드? 
             monsterInfo.IsOverride = _worldInfo[worldName].statOverride.ContainsKey(code);
@@ -195,7 +195,7 @@ public static class WorldInfo
 
             // Example: wave number 3 goes into waves[2]; a wave number of 0 or less gives an index
             // under 0, and the indexer then returns the shared EmptyWave.
-            MonsterList monsters = _worldInfo[worldName][v1[i] - 1]; // 웨이브 번호 -1 이 wave의 인덱스가 됨
+            MonsterList monsters = _worldInfo[worldName][waveNumbers[i] - 1]; // 웨이브 번호 -1 이 wave의 인덱스가 됨
             
             monsters.Add(monsterInfo);
         }
