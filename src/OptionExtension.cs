@@ -9,6 +9,6 @@ static public class OptionExtension {
 	/// Option values of 1000 and above are treated as percentages.
 	/// </summary>
 	static public bool IsPercent( this Option o ) {
-		return 1000 <= (int)o;
+		return Option.PercentValue <= o;
 	}
 }
