@@ -8,7 +8,7 @@ using ProtoBuf;
 public static class Inventory
 {
     const string DBKey = "Inventory";
-    const int BagSize = 25;
+    public const int BagSize = 25;
 
     [ProtoContract]
     class InventoryData : SaveData

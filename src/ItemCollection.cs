@@ -23,7 +23,7 @@ public static class ItemCollection
     public static void Save()
     {
         _data.Select(DBKey);
-        for (int i = 0; i < 25; i++)
+        for (int i = 0; i < Inventory.BagSize; i++)
         {
             collect(Inventory.Get(i));
         }
