@@ -25,7 +25,7 @@ public class UILevelButton : UIRequireLevel
         {
             if (score == 1) sprite.spriteId = Score1ID;
             else if (score == 2) sprite.spriteId = Score2ID;
-            else if (score == 3) sprite.spriteId = 73;
+            else if (score == 3) sprite.spriteId = Score3ID;
             else sprite.spriteId = Score3ID;
             // Setting IsUnlock also turns the collider on or off.
             IsUnlock = true;

@@ -27,7 +27,7 @@ public class UIShop : UIWindow, UITabClickListener
 
         // Goes back to Weapon when the class changed or no tab was visited yet; otherwise it
         // reopens the last tab.
-        if ((int)lastVisitedClass != Character.Current.Class || lastVisitedTab == 0)
+        if ((int)lastVisitedClass != Character.Current.Class || lastVisitedTab == Item.Slot.None)
         {
             showItem(Item.Slot.Weapon);
         }
