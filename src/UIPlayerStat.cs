@@ -77,9 +77,9 @@ public class UIPlayerStat : MonoBehaviour
         else
         {
             // XOR only runs when the flag is set, so it always clears and never toggles it on.
-            if (((int)strLabel.fontStyle & (int)FontStyles.Bold) == (int)FontStyles.Bold)
+            if ((strLabel.fontStyle & FontStyles.Bold) == FontStyles.Bold)
                 strLabel.fontStyle ^= FontStyles.Bold;
-            if (((int)strLabel.fontStyle & (int)FontStyles.Underline) == (int)FontStyles.Underline)
+            if ((strLabel.fontStyle & FontStyles.Underline) == FontStyles.Underline)
                 strLabel.fontStyle ^= FontStyles.Underline;
         }
 
@@ -90,9 +90,9 @@ public class UIPlayerStat : MonoBehaviour
         }
         else
         {
-            if (((int)wizLabel.fontStyle & (int)FontStyles.Bold) == (int)FontStyles.Bold)
+            if ((wizLabel.fontStyle & FontStyles.Bold) == FontStyles.Bold)
                 wizLabel.fontStyle ^= FontStyles.Bold;
-            if (((int)wizLabel.fontStyle & (int)FontStyles.Underline) == (int)FontStyles.Underline)
+            if ((wizLabel.fontStyle & FontStyles.Underline) == FontStyles.Underline)
                 wizLabel.fontStyle ^= FontStyles.Underline;
         }
 
@@ -103,9 +103,9 @@ public class UIPlayerStat : MonoBehaviour
         }
         else
         {
-            if (((int)dexLabel.fontStyle & (int)FontStyles.Bold) == (int)FontStyles.Bold)
+            if ((dexLabel.fontStyle & FontStyles.Bold) == FontStyles.Bold)
                 dexLabel.fontStyle ^= FontStyles.Bold;
-            if (((int)dexLabel.fontStyle & (int)FontStyles.Underline) == (int)FontStyles.Underline)
+            if ((dexLabel.fontStyle & FontStyles.Underline) == FontStyles.Underline)
                 dexLabel.fontStyle ^= FontStyles.Underline;
         }
     }
