@@ -443,7 +443,6 @@ public class UIItemDetail : UIWindow
 	void	onCompleteUpgrading()
 	{
         upgradeResult.Enable();
-		int preLevel = playersItem.Level;
 		Item.UpgradeResult result	= playersItem.SimulationUpgrade();
 		// The price is charged after the result is rolled, whatever the result is.
 		Inventory.Gold -= playersItem.GetUpgradePrice();

@@ -42,7 +42,7 @@ public class UIPet : UIWindow
     {
         var item = obj.GetComponentInParent<UIPetListItem>();
 
-        UIItemDetail itemDetail = UI.Show<UIItemDetail>().setItem(item.code, 1, true);
+        UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }
 
     protected override bool onHide()

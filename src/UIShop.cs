@@ -43,7 +43,7 @@ public class UIShop : UIWindow, UITabClickListener
     {
         var item = obj.GetComponentInParent<UIShopListItem>();
 
-        UIItemDetail itemDetail = UI.Show<UIItemDetail>().setItem(item.code, 1, true);
+        UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }
 
     protected override bool onHide()
