@@ -129,12 +129,12 @@ public class UIItemUpgradeBoard : MonoBehaviour
         {
             sunshineObj.SetActive(true);
 
-            var nr = sunshineObj.transform.localEulerAngles;
+            var angles = sunshineObj.transform.localEulerAngles;
             // A large negative angle with an endless loop keeps the rays turning; the 200 second
             // duration sets the speed.
-            nr.z = -36000;
+            angles.z = -36000;
             // Tagged with sunshineObj so OnDisable can stop the endless loop.
-            sunshineObj.transform.DORotate(nr, 200f, RotateMode.FastBeyond360).SetLoops(-1).SetId(sunshineObj);
+            sunshineObj.transform.DORotate(angles, 200f, RotateMode.FastBeyond360).SetLoops(-1).SetId(sunshineObj);
 
             resultObj.SetActive(true);
             powderObj.SetActive(false);

@@ -38,9 +38,9 @@ public class UIPet : UIWindow
         base.onShow();
     }
 
-    void onClickItem(tk2dUIItem obj)
+    void onClickItem(tk2dUIItem button)
     {
-        var item = obj.GetComponentInParent<UIPetListItem>();
+        var item = button.GetComponentInParent<UIPetListItem>();
 
         UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }

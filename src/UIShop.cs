@@ -39,9 +39,9 @@ public class UIShop : UIWindow, UITabClickListener
         base.onShow();
     }
 
-    void onClickItem(tk2dUIItem obj)
+    void onClickItem(tk2dUIItem button)
     {
-        var item = obj.GetComponentInParent<UIShopListItem>();
+        var item = button.GetComponentInParent<UIShopListItem>();
 
         UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }
