@@ -38,11 +38,11 @@ public class UIPet : UIWindow
         base.onShow();
     }
 
-    void onClickItem(tk2dUIItem obj)
+    void onClickItem(tk2dUIItem button)
     {
-        var item = obj.GetComponentInParent<UIPetListItem>();
+        var item = button.GetComponentInParent<UIPetListItem>();
 
-        UIItemDetail itemDetail = UI.Show<UIItemDetail>().setItem(item.code, 1, true);
+        UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }
 
     protected override bool onHide()

@@ -27,7 +27,7 @@ public class UIShop : UIWindow, UITabClickListener
 
         // Goes back to Weapon when the class changed or no tab was visited yet; otherwise it
         // reopens the last tab.
-        if ((int)lastVisitedClass != Character.Current.Class || lastVisitedTab == 0)
+        if ((int)lastVisitedClass != Character.Current.Class || lastVisitedTab == Item.Slot.None)
         {
             showItem(Item.Slot.Weapon);
         }
@@ -39,11 +39,11 @@ public class UIShop : UIWindow, UITabClickListener
         base.onShow();
     }
 
-    void onClickItem(tk2dUIItem obj)
+    void onClickItem(tk2dUIItem button)
     {
-        var item = obj.GetComponentInParent<UIShopListItem>();
+        var item = button.GetComponentInParent<UIShopListItem>();
 
-        UIItemDetail itemDetail = UI.Show<UIItemDetail>().setItem(item.code, 1, true);
+        UI.Show<UIItemDetail>().setItem(item.code, 1, true);
     }
 
     protected override bool onHide()
