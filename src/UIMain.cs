@@ -75,7 +75,7 @@ public class UIMain : UIWindow, UIScrollItemClickListener
             }, 0, 1, TweenTime).SetEase(ease).SetId(room.gameObject);
         }).SetId(main.gameObject);
 
-        skinedRoomPlayer.setCharacterIndex(Character.Current);
+        skinedRoomPlayer.setCharacter(Character.Current);
 
         // A hidden pooled player built from the chosen character is set as GameMap.Player so stat
         // screens can read it.

@@ -48,7 +48,7 @@ public class UIPet : UIWindow
     protected override bool onHide()
     {
         // Refreshes the room player on hide, as UIShop does.
-        UI.Find<UIMain>().skinedRoomPlayer.setCharacterIndex(Character.Current);
+        UI.Find<UIMain>().skinedRoomPlayer.setCharacter(Character.Current);
 
         scroll.releaseAllItems();
 

@@ -48,7 +48,7 @@ public class UIShop : UIWindow, UITabClickListener
 
     protected override bool onHide()
     {
-        UI.Find<UIMain>().skinedRoomPlayer.setCharacterIndex(Character.Current);
+        UI.Find<UIMain>().skinedRoomPlayer.setCharacter(Character.Current);
 
         scroll.releaseAllItems();
 

@@ -7,7 +7,7 @@ public class UISkinedPlayer : MonoBehaviour
 {
     public PlayerSkin skin;
 
-    public void setCharacterIndex(CharacterData data)
+    public void setCharacter(CharacterData data)
     {
         skin.Species = (Unit.Species)data.Species;
         skin.Class = (Unit.Class)data.Class;
