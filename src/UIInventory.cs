@@ -18,7 +18,7 @@ public class UIInventory : UIScroll, UITabClickListener
 		{
 			// Builds a 5 by 5 bag of 25 slots, only in play mode.
 			Column = 5;
-			for(int i=0;i<25;++i)
+			for(int i=0;i<Inventory.BagSize;++i)
 			{
 				addItem();
 			}
