@@ -1,5 +1,5 @@
 // The host example's scene, built in code as Unity would load it: cameras, the UI root with the windows
-// the jobs open, the prefabs ObjectPool obtains (blank art), and the game's start component.
+// the game opens, the prefabs ObjectPool obtains (blank art), and the game's start component.
 using System;
 using System.Collections.Generic;
 using System.Linq;

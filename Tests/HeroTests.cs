@@ -13,7 +13,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J16_the_hero_takes_its_data_and_gear_levels_up_recovers_moves_and_is_hurt_by_touch_once_a_second()
+    public void The_hero_takes_its_data_and_gear_levels_up_recovers_moves_and_is_hurt_by_touch_once_a_second()
     {
         PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
         Assert.Equal((120f, 120f, 50f, 50f), (hero.MaxHP, hero.HP, hero.MaxMP, hero.MP));
@@ -84,7 +84,7 @@ public class HeroTests
     }
 
     [Fact]
-    public void J16_a_dead_hero_lies_still_where_it_lands_without_walking()
+    public void A_dead_hero_lies_still_where_it_lands_without_walking()
     {
         PlayerBase hero = MonsterTests.Quiet();
         hero.takeDamage(Game.Hit(hero, hero, 10000));
@@ -131,7 +131,7 @@ public class WeaponTests
     }
 
     [Fact]
-    public void J17_the_gunner_fires_after_each_delay_until_out_of_bullets_reloads_and_swaps()
+    public void The_gunner_fires_after_each_delay_until_out_of_bullets_reloads_and_swaps()
     {
         PlayerBase hero = MonsterTests.Quiet(Unit.Class.Gunner);
         Monster zombie = Target("Zombie", 3);
@@ -337,7 +337,7 @@ public class WeaponTests
 public class SkillTests
 {
     [Fact]
-    public void J20_a_tap_on_the_skill_button_pays_MP_casts_the_buff_and_counts_the_cooldown_down()
+    public void A_tap_on_the_skill_button_pays_MP_casts_the_buff_and_counts_the_cooldown_down()
     {
         PlayerBase hero = MonsterTests.Quiet(Unit.Class.Thief);
         JoystickSkillButton button = GameScene.Find<JoystickSkillButton>("0");

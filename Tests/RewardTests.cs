@@ -41,7 +41,7 @@ public class RewardTests
     static int Bag(Item.Code code) => Enumerable.Range(0, 25).Count(i => Inventory.Get(i).Code == (int)code);
 
     [Fact]
-    public void J24_a_cleared_level_shows_a_chest_per_reward_and_each_tap_gives_one()
+    public void A_cleared_level_shows_a_chest_per_reward_and_each_tap_gives_one()
     {
         ClearLevel(Game.Play("0-1"));
         UIReward window = Assert.IsType<UIReward>(UI.TopWindow);
@@ -114,7 +114,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J25_the_heros_death_shows_game_over_which_counts_down_to_town()
+    public void The_heros_death_shows_game_over_which_counts_down_to_town()
     {
         PlayerBase hero = Game.Play("0-1");
         Inventory.Gold = 7;
@@ -175,7 +175,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void J25_gold_and_exp_gained_before_dying_are_kept_after_town_and_a_restart()
+    public void Gold_and_exp_gained_before_dying_are_kept_after_town_and_a_restart()
     {
         PlayerBase hero = Game.Play("0-1");
         Inventory.Gold += 70;

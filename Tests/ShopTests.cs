@@ -45,7 +45,7 @@ public class ShopTests
     static string Toast() => GameScene.Find<UIHudToast>("Toast")?.text.text;
 
     [Fact]
-    public void J22_the_shop_lists_the_class_items_by_tab_buys_into_the_hands_and_the_bag_sells_back()
+    public void The_shop_lists_the_class_items_by_tab_buys_into_the_hands_and_the_bag_sells_back()
     {
         Room(Unit.Species.Human, Unit.Class.Gunner, 3000);
         CharacterData hero = Character.Current;
@@ -200,7 +200,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J23_the_character_window_shows_the_hero_stats_with_item_bonuses_and_marks_the_class_main_stat()
+    public void The_character_window_shows_the_hero_stats_with_item_bonuses_and_marks_the_class_main_stat()
     {
         Room(Unit.Species.Human, Unit.Class.Warrior, 1000);
         Click("Shop");
@@ -229,7 +229,7 @@ public class ShopTests
     }
 
     [Fact]
-    public void J22_an_elf_sees_the_elf_only_ring_in_the_ring_shop()
+    public void An_elf_sees_the_elf_only_ring_in_the_ring_shop()
     {
         Room(Unit.Species.Elf, Unit.Class.Gunner, 0);
         Click("Shop");
